@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Xml;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>004 run as its users run it, on the installed state that the stand-in makes: plain, then with /u.</summary>
+	public class InstallTests : IDisposable
+	{
+		readonly string windows = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "windir" + Guid.NewGuid().ToString("N"))).FullName;
+		const string Provider = @"Software\Microsoft\VisualStudio\8.0\DataProviders\{3595fb66-6b40-4b88-9f97-71a252ddf2da}";
+		const string Source = @"Software\Microsoft\VisualStudio\8.0\DataSources\{2c90f4e1-dc58-479d-9ae6-2ccf76ffab83}";
+		const string Folders = @"Software\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\VistaDB 3.0 Provider";
+
+		public InstallTests() { Environment.SetEnvironmentVariable("WinDir", windows); }
+		public void Dispose() { Directory.Delete(windows, true); }
+
+		static void Run(Assembly program, params string[] args) { program.EntryPoint.Invoke(null, new object[] { args }); }
+
+		XmlNode Factory(string framework)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(Path.Combine(windows, "Microsoft.NET", framework, "v2.0.50727", "CONFIG", "machine.config"));
+			return doc.SelectSingleNode("configuration/system.data/DbProviderFactories/add[@invariant=\"VistaDB.NET20\"]");
+		}
+
+		[Fact]
+		public void InstallsThenUninstallsTheProviderRegistration()
+		{
+			string engine = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+			Assert.Equal(0, InstalledState.Program.Main(new[] { engine }));
+			Assembly installer = Assembly.LoadFrom(Path.Combine(engine, "InstallDesigner.exe"));
+			Run(installer);
+			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Provider))
+			{
+				Assert.Equal("VistaDB.NET20", key.GetValue("InvariantName"));
+				Assert.EndsWith("VistaDB.Designer.VS2005.dll", (string)key.GetValue("CodeBase"));
+				Assert.Equal("VistaDB.VistaDBDataConnectionSupport", key.OpenSubKey(@"SupportedObjects\DataConnectionSupport").GetValue(null));
+			}
+			Assert.NotNull(Registry.LocalMachine.OpenSubKey(Source + @"\SupportingProviders\{3595fb66-6b40-4b88-9f97-71a252ddf2da}"));
+			Assert.StartsWith(engine, (string)Registry.LocalMachine.OpenSubKey(Folders).GetValue(null));
+			foreach (string framework in new[] { "Framework", "Framework64" })
+				Assert.Equal("VistaDB.Provider.VistaDBProviderFactory, " + typeof(VistaDB.VistaDBEngine).Assembly.FullName, Factory(framework).Attributes["type"].Value);
+
+			Run(installer, "/u");
+			Assert.Null(Registry.LocalMachine.OpenSubKey(Provider));
+			Assert.Null(Registry.LocalMachine.OpenSubKey(Source));
+			Assert.Null(Registry.LocalMachine.OpenSubKey(Folders));
+			Assert.Null(Factory("Framework"));
+			Assert.Null(Factory("Framework64"));
+		}
+	}
+}
