@@ -106,10 +106,20 @@ namespace VistaDB.Engine.SQL
 			{
 				for (int i = 0; i < extra.Count; i++) cmd.Parameters.AddWithValue("@__vdb_k" + i, extra[i]);
 				if (reader) return cmd.ExecuteReader();
+				Match target = Regex.Match(sql, @"^(?:INSERT\s+INTO|UPDATE|DELETE\s+FROM)\s+" + Name, Options);
+				bool view = target.Success && Store.Scalar(db.Conn, "SELECT 1 FROM " + Store.Views + " WHERE name = @p0", Unquote(target.Groups[1].Value)) != null;
+				long before = view ? ViewRows(db) : 0;
 				int n = cmd.ExecuteNonQuery();
+				if (view) n = (int)(ViewRows(db) - before);
 				if (n > 0) affected += n;
 				return null;
 			}
+		}
+
+		/// <summary>The rows changed through views so far: the views' triggers count them, since SQLite does not.</summary>
+		static long ViewRows(Stub.Database db)
+		{
+			return Convert.ToInt64(Store.Scalar(db.Conn, "SELECT value FROM " + Store.Meta + " WHERE name = 'ViewRows'") ?? 0L);
 		}
 
 		/// <summary>An SQLite command with the parameters that the statement names.</summary>
@@ -244,13 +254,15 @@ namespace VistaDB.Engine.SQL
 			List<int> mapped = Enumerable.Range(0, map.Columns.Count).Where(i => map.BaseColumns[i] != null).ToList();
 			if (map.Base == null || mapped.Count == 0) return;
 			string b = Store.Quote(map.Base.Name);
+			Store.Exec(db.Conn, "INSERT OR IGNORE INTO " + Store.Meta + " (name, value) VALUES ('ViewRows', 0)");
+			string count = " UPDATE " + Store.Meta + " SET value = value + 1 WHERE name = 'ViewRows';";
 			Func<int, string> bc = i => Store.Quote(map.BaseColumns[i]), vc = i => Store.Quote(map.Columns[i]);
 			string row = "rowid = (SELECT rowid FROM " + b + " WHERE " + string.Join(" AND ", mapped.Select(i => bc(i) + " IS OLD." + vc(i))) + " LIMIT 1)";
 			Store.Exec(db.Conn, "CREATE TRIGGER " + Store.Quote(view + "$insert") + " INSTEAD OF INSERT ON " + q + " BEGIN INSERT INTO " + b
-				+ " (" + string.Join(", ", mapped.Select(bc)) + ") VALUES (" + string.Join(", ", mapped.Select(i => "NEW." + vc(i))) + "); END");
+				+ " (" + string.Join(", ", mapped.Select(bc)) + ") VALUES (" + string.Join(", ", mapped.Select(i => "NEW." + vc(i))) + ");" + count + " END");
 			Store.Exec(db.Conn, "CREATE TRIGGER " + Store.Quote(view + "$update") + " INSTEAD OF UPDATE ON " + q + " BEGIN UPDATE " + b
-				+ " SET " + string.Join(", ", mapped.Select(i => bc(i) + " = NEW." + vc(i))) + " WHERE " + row + "; END");
-			Store.Exec(db.Conn, "CREATE TRIGGER " + Store.Quote(view + "$delete") + " INSTEAD OF DELETE ON " + q + " BEGIN DELETE FROM " + b + " WHERE " + row + "; END");
+				+ " SET " + string.Join(", ", mapped.Select(i => bc(i) + " = NEW." + vc(i))) + " WHERE " + row + ";" + count + " END");
+			Store.Exec(db.Conn, "CREATE TRIGGER " + Store.Quote(view + "$delete") + " INSTEAD OF DELETE ON " + q + " BEGIN DELETE FROM " + b + " WHERE " + row + ";" + count + " END");
 		}
 
 		static void DropView(SqliteConnection c, string view)

@@ -179,6 +179,9 @@ namespace VistaDB.Stub
 		public void SetFilter(string expression, bool optimize)
 		{
 			Open();
+			if (!string.IsNullOrEmpty(expression))
+				try { Store.Scalar(db.Conn, "SELECT 1 FROM " + Q + " WHERE (" + expression + ") LIMIT 0"); }
+				catch (Exception e) { throw Store.Wrap(e); }
 			filter = string.IsNullOrEmpty(expression) ? null : expression;
 			dirty = true;
 		}
