@@ -93,9 +93,10 @@ namespace VistaDB.DDA
 		string Description { get; }
 	}
 
-	public interface IVistaDBColumnAttributes : IVistaDBDatabaseObject
+	/// <summary>A column; as a value it holds the column's default value expression, or null.</summary>
+	public interface IVistaDBColumnAttributes : IVistaDBDatabaseObject, IVistaDBValue
 	{
-		VistaDBType Type { get; }
+		Type SystemType { get; }
 		int MaxLength { get; }
 		int CodePage { get; }
 		bool AllowNull { get; }
@@ -104,8 +105,6 @@ namespace VistaDB.DDA
 		bool Packed { get; }
 		bool ExtendedType { get; }
 		string Caption { get; }
-		/// <summary>The column's default value expression, or null.</summary>
-		object Value { get; }
 	}
 
 	public interface IVistaDBKeyColumn

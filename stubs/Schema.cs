@@ -20,7 +20,9 @@ namespace VistaDB.Stub
 		[XmlIgnore] internal TableSchema Owner;
 		string IVistaDBDatabaseObject.Name { get { return Name; } }
 		string IVistaDBDatabaseObject.Description { get { return Description; } }
-		VistaDBType IVistaDBColumnAttributes.Type { get { return Type; } }
+		VistaDBType IVistaDBValue.Type { get { return Type; } }
+		Type IVistaDBColumnAttributes.SystemType { get { return Types.ClrType(Type); } }
+		bool IVistaDBValue.IsNull { get { return ((IVistaDBValue)this).Value == null; } }
 		int IVistaDBColumnAttributes.MaxLength { get { return MaxLength; } }
 		int IVistaDBColumnAttributes.CodePage { get { return CodePage; } }
 		bool IVistaDBColumnAttributes.AllowNull { get { return AllowNull; } }
@@ -29,8 +31,9 @@ namespace VistaDB.Stub
 		bool IVistaDBColumnAttributes.Packed { get { return Packed; } }
 		bool IVistaDBColumnAttributes.ExtendedType { get { return Types.IsExtended(Type); } }
 		string IVistaDBColumnAttributes.Caption { get { return Caption; } }
-		object IVistaDBColumnAttributes.Value
+		object IVistaDBValue.Value
 		{
+			set { throw new NotSupportedException("A column's default value is set by DefineDefaultValue"); }
 			get { DefaultInfo d = Owner == null ? null : Owner.DefaultList.Find(x => Same(x.Column, Name)); return d == null ? null : d.Expression; }
 		}
 		internal static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
