@@ -105,7 +105,6 @@ namespace VistaDB.Provider
 		public VistaDBParameter Add(string name, object value) { VistaDBParameter p = new VistaDBParameter(name, value); items.Add(p); return p; }
 		public VistaDBParameter Add(string name, VistaDBType type) { VistaDBParameter p = new VistaDBParameter(name, null) { VistaDBType = type }; items.Add(p); return p; }
 		public new VistaDBParameter this[string name] { get { return items[Find(name)]; } }
-		public new VistaDBParameter this[int index] { get { return items[index]; } }
 
 		int Find(string name)
 		{
@@ -143,7 +142,6 @@ namespace VistaDB.Provider
 		readonly VistaDBParameterCollection parameters = new VistaDBParameterCollection();
 
 		public VistaDBCommand() { }
-		public VistaDBCommand(string commandText) { CommandText = commandText; }
 		public VistaDBCommand(string commandText, VistaDBConnection connection) { CommandText = commandText; Connection = connection; }
 
 		public override string CommandText { get; set; }

@@ -55,13 +55,6 @@ namespace VistaDB.Stub
 			}
 		}
 
-		public static VistaDBType FromClr(Type t)
-		{
-			foreach (VistaDBType v in Enum.GetValues(typeof(VistaDBType)))
-				if (v != VistaDBType.Char && v != VistaDBType.SmallMoney && v != VistaDBType.SmallDateTime && ClrType(v) == t) return v;
-			return VistaDBType.Unknown;
-		}
-
 		/// <summary>The value as the .NET type of the column type; null for none.</summary>
 		public static object Convert(object value, VistaDBType t)
 		{

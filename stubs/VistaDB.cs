@@ -55,7 +55,6 @@ namespace VistaDB
 	public class VistaDBInt : VistaDBValue
 	{
 		public VistaDBInt() : base(VistaDBType.Int, null) { }
-		public VistaDBInt(int value) : base(VistaDBType.Int, value) { }
 	}
 
 	public class VistaDBChar : VistaDBValue
@@ -67,7 +66,6 @@ namespace VistaDB
 	public class VistaDBVarBinary : VistaDBValue
 	{
 		public VistaDBVarBinary() : base(VistaDBType.VarBinary, null) { }
-		public VistaDBVarBinary(byte[] value) : base(VistaDBType.VarBinary, value) { }
 	}
 }
 
@@ -91,7 +89,6 @@ namespace VistaDB.Diagnostic
 			VistaDBException v = inner as VistaDBException;
 			if (v != null) errors.AddRange(v.errors);
 		}
-		public int ErrorId { get { return errors[0]; } }
 		public bool Contains(int error) { return errors.Contains(error); }
 	}
 }
