@@ -1,6 +1,7 @@
 // Stand-in for the database engine's SQL: a batch is split into statements, the engine's own
 // statements (CREATE DATABASE, CREATE TABLE with its types and identities, views with
-// descriptions, GetViews(), GetViewColumns(), procedure calls) are carried out here, and the
+// descriptions, CREATE INDEX, ALTER TABLE … ADD CONSTRAINT with CHECK or FOREIGN KEY, GetViews(),
+// GetViewColumns(), procedure calls) are carried out here, and the
 // rest goes to SQLite as it is.
 using System;
 using System.Collections.Generic;
@@ -9,6 +10,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 using VistaDB.Provider;
+using VistaDB.DDA;
 using VistaDB.Stub;
 
 namespace VistaDB.Engine.SQL
@@ -99,6 +101,25 @@ namespace VistaDB.Engine.SQL
 			if (m.Success) { db.Writable(); DropView(connection.Inner, Unquote(m.Groups[1].Value)); return null; }
 			m = Regex.Match(sql, @"^DROP\s+TABLE\s+" + Name + @"\s*$", Options);
 			if (m.Success) { db.DropTable(Unquote(m.Groups[1].Value)); return null; }
+			m = Regex.Match(sql, @"^CREATE\s+(UNIQUE\s+)?INDEX\s+" + Name + @"\s+ON\s+" + Name + @"\s*\((.*)\)\s*$", Options);
+			if (m.Success)
+			{
+				using (IVistaDBTable t = db.OpenTable(Unquote(m.Groups[3].Value), false, false))
+					t.CreateIndex(Unquote(m.Groups[2].Value), m.Groups[4].Value, false, m.Groups[1].Success);
+				return null;
+			}
+			m = Regex.Match(sql, @"^ALTER\s+TABLE\s+" + Name + @"\s+ADD\s+CONSTRAINT\s+" + Name + @"\s+(?:CHECK\s*\((.*)\)|FOREIGN\s+KEY\s*\(([^)]*)\)\s*REFERENCES\s+" + Name
+				+ @"(?:\s*\([^)]*\))?((?:\s+ON\s+(?:UPDATE|DELETE)\s+(?:CASCADE|SET\s+NULL|SET\s+DEFAULT|NO\s+ACTION))*))\s*$", Options);
+			if (m.Success)
+			{
+				using (IVistaDBTable t = db.OpenTable(Unquote(m.Groups[1].Value), false, false))
+					if (m.Groups[3].Success)
+						t.CreateConstraint(Unquote(m.Groups[2].Value), m.Groups[3].Value, null, true, true, false);
+					else
+						t.CreateForeignKey(Unquote(m.Groups[2].Value), m.Groups[4].Value, Unquote(m.Groups[5].Value),
+							Integrity(m.Groups[6].Value, "UPDATE"), Integrity(m.Groups[6].Value, "DELETE"), null);
+				return null;
+			}
 			sql = Regex.Replace(sql, @"^INSERT\s+(?!INTO\b)", "INSERT INTO ", Options);
 			List<object> extra = new List<object>();
 			sql = Procedures(connection, db, sql, parameters, extra);
@@ -114,6 +135,14 @@ namespace VistaDB.Engine.SQL
 				if (n > 0) affected += n;
 				return null;
 			}
+		}
+
+		/// <summary>The rule that "ON UPDATE …" or "ON DELETE …" names in a foreign key's clause; none without one.</summary>
+		static VistaDBReferentialIntegrity Integrity(string clause, string action)
+		{
+			Match m = Regex.Match(clause, @"ON\s+" + action + @"\s+(CASCADE|SET\s+NULL|SET\s+DEFAULT)", Options);
+			if (!m.Success) return VistaDBReferentialIntegrity.None;
+			return (VistaDBReferentialIntegrity)Enum.Parse(typeof(VistaDBReferentialIntegrity), Regex.Replace(m.Groups[1].Value, @"\s+", ""), true);
 		}
 
 		/// <summary>The rows changed through views so far: the views' triggers count them, since SQLite does not.</summary>

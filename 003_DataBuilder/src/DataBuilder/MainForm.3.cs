@@ -22,7 +22,7 @@ namespace DataBuilder
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The engine's runtime type is handed to the about form.
-            using (AboutForm f = new AboutForm(this.engine.GetType()))
+            using (AboutForm f = new AboutForm(engine.GetType()))
             {
                 f.ShowDialog();
             }

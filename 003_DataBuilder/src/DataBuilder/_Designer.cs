@@ -493,6 +493,7 @@ namespace DataBuilder {
             this.cmAddColumn.Size = new System.Drawing.Size(181, 22);
             this.cmAddColumn.Text = "Add New Column";
             this.cmAddColumn.Visible = false;
+            this.cmAddColumn.Click += new System.EventHandler(this.CreateColumnForm);
             // 
             // cmAlterColumn
             // 
@@ -714,6 +715,7 @@ namespace DataBuilder {
             this.saveQueryToolStripMenuItem1.Name = "saveQueryToolStripMenuItem1";
             this.saveQueryToolStripMenuItem1.Size = new System.Drawing.Size(228, 22);
             this.saveQueryToolStripMenuItem1.Text = "Save Query";
+            this.saveQueryToolStripMenuItem1.Click += new System.EventHandler(this.saveQueryToolStripMenuItem1_Click);
             // 
             // saveConfigurationAsToolStripMenuItem
             // 
