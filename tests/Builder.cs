@@ -30,6 +30,8 @@ namespace Tests
 
 		public T Field<T>(string name) { return (T)Field(Main, name); }
 
+		public static T Field<T>(object o, string name) { return (T)Field(o, name); }
+
 		public static object Field(object o, string name)
 		{
 			for (Type t = o.GetType(); t != null; t = t.BaseType)

@@ -12,15 +12,14 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>003's main window: its start, tree, panels, access modes and settings.</summary>
-	[Collection("Windows")]
-	public class DataBuilderTests : IDisposable
+	/// <summary>A database with tables, an index, a constraint, a foreign key, a view and an assembly, for 003's tests.</summary>
+	public abstract class ShopDatabase : IDisposable
 	{
 		protected readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "builder" + Guid.NewGuid().ToString("N"))).FullName;
 		readonly string saved = Directory.GetCurrentDirectory();
 		protected readonly string file;
 
-		public DataBuilderTests()
+		protected ShopDatabase()
 		{
 			Registry.CurrentUser.DeleteSubKeyTree(@"Software\DataBuilder", false);
 			file = Path.Combine(folder, "Shop.vdb3");
@@ -52,7 +51,12 @@ namespace Tests
 			GC.WaitForPendingFinalizers();
 			Directory.Delete(folder, true);
 		}
+	}
 
+	/// <summary>003's main window: its start, tree, panels, access modes and settings.</summary>
+	[Collection("Windows")]
+	public class DataBuilderTests : ShopDatabase
+	{
 		[Fact]
 		public void HelpPrintsItsLinesAndOpensNoWindow()
 		{
