@@ -672,13 +672,14 @@ namespace DataBuilder
         }
 
         /// <summary>
-        /// Two calling conventions are used. With EventArgs.Empty, sender's ToString() is the
-        /// procedure name. With any other args, the selected node must be a procedure node.
+        /// Two calling conventions are used. With EventArgs.Empty and a string sender, the sender is
+        /// the procedure name. From a menu item or tool button, the selected node must be a
+        /// procedure node.
         /// </summary>
         private void DropCLRProc(object sender, EventArgs e)
         {
             string procName = string.Empty;
-            if (e == EventArgs.Empty)
+            if (e == EventArgs.Empty && sender is string)
                 procName = sender.ToString();
             else
             {

@@ -1,0 +1,218 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using DataBuilder;
+using VistaDB;
+using VistaDB.DDA;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>003's table, column, index, constraint, foreign key, view, assembly and procedure editors.</summary>
+	[Collection("Windows")]
+	public class DataBuilderEditorTests : ShopDatabase
+	{
+		IVistaDBTableSchema Schema(string table)
+		{
+			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
+				return db.TableSchema(table);
+		}
+
+		/// <summary>The child window with the caption, which the Window menu lists.</summary>
+		static T Child<T>(Builder b, string caption) where T : Form
+		{
+			Assert.NotNull(b.Field<ToolStripMenuItem>("WndtoolStripMenuItem").DropDownItems[caption]);
+			return (T)((System.Collections.Hashtable)b.Field<object>("childForms"))[caption];
+		}
+
+		[Fact]
+		public void ATableIsCreatedAlteredCopiedAndDropped()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Tables");
+				b.Click("toolStripCreateTable");
+				CreateTableForm create = Child<CreateTableForm>(b, "Create New Table");
+				Builder.Field<TextBox>(create, "txtTableName").Text = "Items";
+				DataTable columns = Builder.Field<DataTable>(create, "columns");
+				DataRow id = columns.Rows.Add("ItemId", VistaDBType.Int);
+				id["Primary"] = true; id["AllowNull"] = false; id["Identity"] = true;
+				DataRow name = columns.Rows.Add("Title", VistaDBType.NVarChar);
+				name["Width"] = 40; name["Indexed"] = true; name["Default Value"] = "'none'";
+				Answer.Run(() => Builder.Call(create, "btSave_Click", null, EventArgs.Empty));
+				Assert.Contains("Items", b.Children("Tables"));
+				Assert.Null(b.Field<ToolStripMenuItem>("WndtoolStripMenuItem").DropDownItems["Create New Table"]);
+				IVistaDBTableSchema items = Schema("Items");
+				Assert.NotNull(items.Identities["ItemId"]);
+				Assert.Equal("'none'", items.Defaults["Title"].Expression);
+				Assert.NotNull(items.Indexes["Title"]);
+
+				b.Select("Tables", "Items");
+				b.Click("toolStripMenuItemAlterTbl");
+				CreateTableForm alter = Child<CreateTableForm>(b, "Alter Table Items");
+				columns = Builder.Field<DataTable>(alter, "columns");
+				Assert.True((bool)columns.Rows[0]["Identity"]);
+				columns.Rows[1]["Caption"] = "Item title";
+				columns.Rows[1]["AllowNull"] = false;
+				columns.Rows.Add("Price", VistaDBType.Money);
+				Answer.Run(() => Builder.Call(alter, "btSave_Click", null, EventArgs.Empty));
+				items = Schema("Items");
+				Assert.Equal("Item title", items["Title"].Caption);
+				Assert.False(items["Title"].AllowNull);
+				Assert.NotNull(items["Price"]);
+				Assert.Equal(new[] { "ItemId", "Title", "Price" }, b.Children("Tables", "Items", "Columns"));
+
+				b.Select("Tables", "Items");
+				Answer.Run(() => b.Field<ToolStripMenuItem>("cmCopyTblStruct").PerformClick());
+				CreateTableForm copy = Child<CreateTableForm>(b, "Copy Table Schema Items");
+				Builder.Field<TextBox>(copy, "txtTableName").Text = "ItemsCopy";
+				Answer.Run(() => Builder.Call(copy, "btSave_Click", null, EventArgs.Empty));
+				Assert.Equal(3, Schema("ItemsCopy").ColumnCount);
+				Assert.Equal(3, Schema("Items").ColumnCount);
+
+				b.Select("Tables", "ItemsCopy");
+				b.Click("toolStripDropTableButton");
+			}
+			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
+				Assert.Equal(new[] { "Customers", "Items", "Orders" }, db.EnumTables().Cast<string>().OrderBy(x => x).ToArray());
+		}
+
+		[Fact]
+		public void AColumnIsAddedAlteredAndDroppedFromTheTree()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Tables", "Customers", "Columns");
+				Answer.Run(() => b.Field<ToolStripMenuItem>("cmAddColumn").PerformClick());
+				ColumnEditForm add = Child<ColumnEditForm>(b, "Add New Column");
+				Builder.Field<TextBox>(add, "txtName").Text = "City";
+				Answer.Run(() => Builder.Call(add, "btOK_Click", null, EventArgs.Empty));
+				Assert.Contains("City", b.Children("Tables", "Customers", "Columns"));
+
+				b.Select("Tables", "Customers", "Columns", "City");
+				Answer.Run(() => b.Field<ToolStripMenuItem>("cmAlterColumn").PerformClick());
+				ColumnEditForm alter = Child<ColumnEditForm>(b, "Alter Column City");
+				Builder.Field<TextBox>(alter, "txtCaption").Text = "Town";
+				Answer.Run(() => Builder.Call(alter, "btOK_Click", null, EventArgs.Empty));
+				Assert.Equal("Town", Schema("Customers")["City"].Caption);
+
+				b.Select("Tables", "Customers", "Columns", "City");
+				Answer.Run(() => b.Field<ToolStripMenuItem>("cmDropColumn").PerformClick());
+				Assert.Null(Schema("Customers")["City"]);
+				Assert.DoesNotContain("City", b.Children("Tables", "Customers", "Columns"));
+			}
+		}
+
+		[Fact]
+		public void IndexesConstraintsAndForeignKeysAreAddedModifiedAndDroppedFromTheirFolders()
+		{
+			using (Builder b = new Builder(file))
+			{
+				TableObjectsManagerForm manager = b.Field<TableObjectsManagerForm>("tableObjectsManagerForm");
+				ListView objects = Builder.Field<ListView>(manager, "listViewObjects");
+
+				b.Select("Tables", "Orders", "Constraints");
+				Answer.Run(() => manager.Add(), Answer.Dialog<ConstraintsEditForm>(f => { f.ConstrName = "SmallAmount"; f.ConstrExpression = "Amount < 1000"; }));
+				Assert.Contains("SmallAmount", b.Children("Tables", "Orders", "Constraints"));
+				objects.Items.Cast<ListViewItem>().First(i => i.Text == "SmallAmount").Selected = true;
+				Answer.Run(() => manager.Modify(), Answer.Dialog<ConstraintsEditForm>(f => f.ConstrExpression = "Amount < 500"));
+				Assert.Equal("Amount < 500", Schema("Orders").Constraints["SmallAmount"].Expression);
+				b.Select("Tables", "Orders", "Constraints", "SmallAmount");
+				b.Click("toolStripDelConstraint");
+				Assert.Null(Schema("Orders").Constraints["SmallAmount"]);
+
+				b.Select("Tables", "Orders", "Foreign Keys");
+				b.Click("toolStripMngFKButton", Answer.Dialog<RelationShipEditForm>(f => { f.RelName = "OrderOf"; f.ForeignKey = "CustomerId"; f.PrimaryTableName = "Customers"; }));
+				Assert.Contains("OrderOf", b.Children("Relationships"));
+				objects.Items.Cast<ListViewItem>().First(i => i.Text == "OrderOf").Selected = true;
+				Answer.Run(() => manager.Modify(), Answer.Dialog<RelationShipEditForm>(f => f.UpdateIntegrity = VistaDBReferentialIntegrity.Cascade));
+				Assert.Equal(VistaDBReferentialIntegrity.Cascade, Schema("Orders").ForeignKeys["OrderOf"].UpdateIntegrity);
+				b.Select("Tables", "Orders", "Foreign Keys", "OrderOf");
+				b.Click("toolStripDelFK");
+				Assert.Null(Schema("Orders").ForeignKeys["OrderOf"]);
+
+				b.Select("Tables", "Orders", "Indexes");
+				b.Click("toolStripMngIndexButton", Answer.Dialog<IndexEditForm>(f =>
+				{
+					f.IndexName = "ByAmount";
+					Builder.Field<ListBox>(f, "listBoxTableCols").SelectedItem = "Amount";
+					Builder.Field<Button>(f, "buttonRight").PerformClick();
+				}));
+				Assert.Contains("ByAmount", b.Children("Tables", "Orders", "Indexes"));
+				objects.Items.Cast<ListViewItem>().First(i => i.Text == "ByAmount").Selected = true;
+				Answer.Run(() => manager.Modify(), Answer.Dialog<IndexEditForm>(f => f.Unique = true));
+				Assert.True(Schema("Orders").Indexes["ByAmount"].Unique);
+				b.Select("Tables", "Orders", "Indexes", "ByAmount");
+				b.Click("toolStripDelIndex");
+				Assert.Null(Schema("Orders").Indexes["ByAmount"]);
+			}
+		}
+
+		[Fact]
+		public void AViewIsCreatedAlteredAndDropped()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Views");
+				b.Click("toolStripButtonNewView");
+				CreateViewForm create = Child<CreateViewForm>(b, "Create New View");
+				create.ViewName = "UkCustomers";
+				create.SqlExpression = "SELECT Name FROM Customers WHERE Country = 'UK'";
+				Answer.Run(() => Builder.Call(create, "btSave_Click", null, EventArgs.Empty));
+				Assert.Contains("UkCustomers", b.Children("Views"));
+
+				b.Select("Views", "UkCustomers");
+				b.Click("alterViewToolStripMenuItem");
+				CreateViewForm alter = Child<CreateViewForm>(b, "Alter View UkCustomers");
+				Assert.Equal("SELECT Name FROM Customers WHERE Country = 'UK'", alter.SqlExpression);
+				alter.SqlExpression = "SELECT Name, Country FROM Customers WHERE Country = 'UK'";
+				Answer.Run(() => Builder.Call(alter, "btSave_Click", null, EventArgs.Empty));
+				Assert.Equal(new[] { "Name", "Country" }, b.Children("Views", "UkCustomers", "Columns"));
+
+				b.Select("Views", "UkCustomers");
+				b.Click("toolStripButtonDropView");
+				Assert.DoesNotContain("UkCustomers", b.Children("Views"));
+			}
+		}
+
+		[Fact]
+		public void AnAssemblyIsAddedItsProceduresRegisteredAndUnregisteredAndItIsDropped()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Assemblies", "CLRProcs");
+				b.Click("toolStripButtonDropAss");
+				Assert.Empty(b.Children("Assemblies"));
+
+				b.Select("Assemblies");
+				b.Click("toolStripButtonCreateAss");
+				CreateAsmForm add = Child<CreateAsmForm>(b, "Add Assembly");
+				Builder.Field<TextBox>(add, "txtFileName").Text = typeof(CLRProcs.EmployeeProcs).Assembly.Location;
+				Answer.Run(() => Builder.Call(add, "btOK_Click", null, EventArgs.Empty));
+				Assert.Equal(new[] { "CLRProcs" }, b.Children("Assemblies"));
+
+				b.Select("Assemblies", "CLRProcs");
+				b.Click("toolStripButtonCreateCLR");
+				CreateCLRProcForm register = Child<CreateCLRProcForm>(b, "Register CLR Proc");
+				Builder.Field<ComboBox>(register, "cbMethod").SelectedItem = "CLRProcs.EmployeeProcs.GetFirstChar";
+				Answer.Run(() => Builder.Call(register, "btOK_Click", null, EventArgs.Empty));
+				Assert.Equal(new[] { "GetFirstChar" }, b.Children("Assemblies", "CLRProcs"));
+
+				b.Select("Assemblies");
+				b.Select("Assemblies", "CLRProcs");
+				ListViewItem first = b.List.Items.Cast<ListViewItem>().First(i => i.Text == "GetFirstChar");
+				Assert.True(first.Checked);
+				Answer.Run(() => first.Checked = false);
+				Assert.Empty(b.Children("Assemblies", "CLRProcs"));
+				ListViewItem employees = b.List.Items.Cast<ListViewItem>().First(i => i.SubItems[1].Text == "CLRProcs.EmployeeProcs.GetEmployees");
+				Answer.Run(() => employees.Checked = true);
+				Assert.Contains("EmployeeProcs_GetEmployees", b.Children("Assemblies", "CLRProcs"));
+
+				b.Select("Assemblies", "CLRProcs", "EmployeeProcs_GetEmployees");
+				Assert.Null(b.Click("toolStripButtonDropCLR"));
+				Assert.Empty(b.Children("Assemblies", "CLRProcs"));
+			}
+		}
+	}
+}
