@@ -1,0 +1,150 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DataBuilder;
+using VistaDB;
+using VistaDB.DDA;
+using VistaDB.Provider;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>003's data window, SQL window and script generation.</summary>
+	[Collection("Windows")]
+	public class DataBuilderDataTests : ShopDatabase
+	{
+		[Fact]
+		public void TheDataWindowAddsEditsAndDeletesRows()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Tables", "Customers", "Data");
+				DataForm data = b.Field<DataForm>("dataForm");
+				DataTable rows = Builder.Field<DataTable>(data, "data");
+				Assert.Equal(new[] { "Davolio", "Buchanan", "O'Neil" }, rows.Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+				DataGridView grid = Builder.Field<DataGridView>(data, "gridData");
+				DataGridViewCellFormattingEventArgs cell = new DataGridViewCellFormattingEventArgs(3, 0, DBNull.Value, typeof(string), new DataGridViewCellStyle());
+				Builder.Call(data, "gridData_CellFormatting", grid, cell);
+				Assert.Equal("<NULL>", cell.Value);
+
+				rows.Rows.Add(null, "Fuller", "USA", new byte[] { 1, 2, 3 });
+				Application.DoEvents();
+				rows = Builder.Field<DataTable>(data, "data");
+				Assert.Equal(4, rows.Rows.Count);
+				Assert.Equal(4, rows.Rows[3]["Id"]);
+				grid.CurrentCell = grid.Rows[3].Cells[1];
+				Assert.Equal("Binary data (3 bytes)", Builder.Field<TextBox>(Builder.Field<MyPictureBox>(data, "pictureBox"), "txtBox").Text);
+
+				rows.Rows[0]["Country"] = "Canada";
+				Application.DoEvents();
+				Assert.Equal("Canada", Builder.Field<DataTable>(data, "data").Rows[0]["Country"]);
+				Builder.Call(data, "gridData_UserDeletingRow", grid, new DataGridViewRowCancelEventArgs(grid.Rows[1]));
+				Assert.Equal(new[] { "Davolio", "O'Neil", "Fuller" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+			}
+			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
+			using (IVistaDBTable t = db.OpenTable("Customers", false, true))
+				Assert.Equal(3, t.RowCount);
+		}
+
+		[Fact]
+		public void FilterScopeIndexAndFindChangeTheRowsAndComeBackWithTheConfiguration()
+		{
+			using (Builder b = new Builder(file))
+			{
+				b.Select("Tables", "Customers", "Data");
+				DataForm data = b.Field<DataForm>("dataForm");
+				Builder.Field<CheckBox>(data, "chFilter").Checked = true;
+				Builder.Field<TextBox>(data, "txtFilter").Text = "Id > 1";
+				Builder.Field<ComboBox>(data, "cbIndex").SelectedItem = "Name";
+				Builder.Field<CheckBox>(data, "chScope").Checked = true;
+				Builder.Field<TextBox>(data, "txtScopeLow").Text = "A";
+				Builder.Field<TextBox>(data, "txtScopeHigh").Text = "N";
+				Builder.Field<TextBox>(data, "txtFind").Text = "Buchanan";
+				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
+				Assert.Equal(new object[] { "Buchanan" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+				b.Click("saveConfigurationToolStripMenuItem");
+			}
+			using (Builder b = new Builder(file))
+			{
+				Answer.Files.Enqueue(Path.Combine(folder, "Shop.vdc3"));
+				b.Click("openDatabaseConfigurationToolStripMenuItem");
+				b.Select("Tables", "Customers", "Data");
+				DataForm data = b.Field<DataForm>("dataForm");
+				Assert.Equal(new object[] { "Buchanan" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+				Assert.Equal("Name", Builder.Field<ComboBox>(data, "cbIndex").SelectedItem);
+				Assert.Equal(0, Builder.Field<DataGridView>(data, "gridData").CurrentRow.Index);
+			}
+		}
+
+		[Fact]
+		public void TheSqlWindowShowsRowsCountsAndErrorsAndSavesItsQuery()
+		{
+			string query = Path.Combine(folder, "query.vsql3");
+			using (Builder b = new Builder(file))
+			{
+				b.Select("SQL Query");
+				SQLForm sql = b.Field<SQLForm>("sqlForm");
+				TextBox text = Builder.Field<TextBox>(sql, "txtQuery");
+				TextBox messages = Builder.Field<TextBox>(sql, "txtMessages");
+				text.Text = "SELECT Name FROM Customers WHERE Country = 'UK'";
+				sql.RunQuery();
+				Assert.Equal("Buchanan", ((DataTable)Builder.Field<DataGridView>(sql, "gridResults").DataSource).Rows[0][0]);
+				text.Text = "INSERT INTO Orders (CustomerId, Amount) VALUES (3, 7)";
+				sql.RunQuery();
+				Assert.Equal("1 row(s) affected", messages.Text);
+				text.Text = "SELEKT nothing";
+				sql.RunQuery();
+				Assert.Contains("syntax error", messages.Text);
+				text.Text = "SELECT COUNT(*) FROM Orders";
+				Answer.Files.Enqueue(query);
+				b.Click("saveQueryToolStripMenuItem1");
+				b.Click("newQueryToolStripMenuItem");
+				Assert.Equal("", text.Text);
+				Answer.Files.Enqueue(query);
+				b.Click("loadQueryToolStripMenuItem");
+				Assert.Equal("SELECT COUNT(*) FROM Orders", text.Text);
+			}
+			using (Builder b = new Builder(query))
+				Assert.Equal("SELECT COUNT(*) FROM Orders", Builder.Field<TextBox>(b.Field<SQLForm>("sqlForm"), "txtQuery").Text);
+		}
+
+		[Fact]
+		public void AGeneratedScriptMakesTheSameTablesViewsAndRowsInAnEmptyDatabase()
+		{
+			string script = Path.Combine(folder, "shop.vsql3"), copy = Path.Combine(folder, "Copy.vdb3");
+			using (Builder b = new Builder(file))
+			{
+				b.Click("generateVSQLScriptToolStripMenuItem", Answer.Dialog<SQLScriptForm>(f => File.WriteAllText(script, (string)Builder.Call(f, "GenerateScript"))));
+			}
+			using (VistaDBConnection c = new VistaDBConnection())
+				new VistaDBCommand("CREATE DATABASE '" + copy + "'", c).ExecuteNonQuery();
+			using (Builder b = new Builder(copy))
+			{
+				b.Select("SQL Query");
+				SQLForm sql = b.Field<SQLForm>("sqlForm");
+				sql.LoadQueryFromFile(script);
+				sql.RunQuery();
+				b.Select();
+			}
+			Func<string, string, string> dump = (db, select) =>
+			{
+				DataTable t = new DataTable();
+				new VistaDBDataAdapter(select, "Data Source=" + db).Fill(t);
+				return string.Join("|", t.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray)));
+			};
+			foreach (string select in new[] { "SELECT * FROM Customers", "SELECT * FROM Orders", "SELECT * FROM BigOrders" })
+				Assert.Equal(dump(file, select), dump(copy, select));
+			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(copy, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
+			{
+				IVistaDBTableSchema orders = db.TableSchema("Orders");
+				Assert.NotNull(orders.Identities["OrderId"]);
+				Assert.NotNull(orders.Constraints["AmountPositive"]);
+				Assert.Equal(VistaDBReferentialIntegrity.Cascade, orders.ForeignKeys["OrdersCustomer"].DeleteIntegrity);
+				Assert.Equal("'USA'", db.TableSchema("Customers").Defaults["Country"].Expression);
+				Assert.NotNull(db.TableSchema("Customers").Indexes["Name"]);
+			}
+		}
+	}
+}
