@@ -35,7 +35,7 @@ namespace DataBuilder
 		/// </summary>
 		private static readonly string regPath = Registry.CurrentUser.Name + @"\Software\DataBuilder";
 
-		private const string maxPathsDefault = "10";
+		private const int maxPathsDefault = 10;
 
 		/// <summary>
 		/// Writes every setting that LoadSettingsFromRegister reads, under the same keys and in the
@@ -80,7 +80,7 @@ namespace DataBuilder
 			nullColor = Color.Gray;
 			autoSaveConfigFile = false;
 			autoOpenConfigFile = false;
-			maxPathsCount = Convert.ToInt32(maxPathsDefault);
+			maxPathsCount = maxPathsDefault;
 			lastPaths.Clear();
 			ShowDBPaths();
 		}
@@ -154,15 +154,14 @@ namespace DataBuilder
 					show = new ToolStripItem[] { cmCreateTbl };
 					break;
 				case KeyTbl:
-				case KeyData:
 					show = new ToolStripItem[] { cmCreateTbl, cmSep1, cmCopyTblStruct, cmAlterTbl, cmDelRecords, cmDropTbl,
 						copyStructToolStripMenuItem, toolStripMenuItemAlterTbl, DelAlltoolStripMenuItem,
+						dropTableToolStripMenuItem, toolStripDropTableButton,
 						createNewIndexToolStripMenuItem, toolStripMngIndexButton, CreateConstraintsToolStripMenuItem,
 						toolStripMngConstraintsButton, createFKMenuItem, toolStripMngFKButton };
-					if (node.Name == KeyTbl)
-						show = Join(show, dropTableToolStripMenuItem, toolStripDropTableButton);
-					else
-						show = new ToolStripItem[] { cmDelRecords, DelAlltoolStripMenuItem };
+					break;
+				case KeyData:
+					show = new ToolStripItem[] { cmDelRecords, DelAlltoolStripMenuItem };
 					break;
 				case KeyColumns:
 					show = new ToolStripItem[] { cmAddColumn };
@@ -220,13 +219,6 @@ namespace DataBuilder
 			}
 		}
 
-		private static ToolStripItem[] Join(ToolStripItem[] items, params ToolStripItem[] more)
-		{
-			ArrayList list = new ArrayList(items);
-			list.AddRange(more);
-			return (ToolStripItem[])list.ToArray(typeof(ToolStripItem));
-		}
-
 		#endregion
 
 		#region Tree
@@ -265,8 +257,7 @@ namespace DataBuilder
 
 		private static TreeNode AddNode(TreeNodeCollection nodes, string key, string text, int image)
 		{
-			TreeNode node = nodes.Add(key, text, image, image);
-			return node;
+			return nodes.Add(key, text, image, image);
 		}
 
 		/// <summary>
