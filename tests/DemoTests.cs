@@ -53,6 +53,7 @@ namespace Tests
 			Assert.True(File.Exists("VistaDBQueryDemo.vdb3"));
 			Execute(0, 1);
 			Assert.Equal(1000, Grid.Rows.Count);
+			Assert.NotEqual(0, Field<DataGrid>("dataGrid1").VisibleRowCount);
 			Assert.Equal(typeof(long), Grid.Columns["ID_Computer"].DataType);
 			Assert.Equal(1000L, Convert.ToInt64(Grid.Compute("MAX(ID_Computer)", "")));
 			Execute(0, 2);

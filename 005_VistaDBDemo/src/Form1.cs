@@ -497,6 +497,10 @@ namespace VistaDBDemo
 			// Fills "Table1", the DataMember bound to dataGrid1. Under another name the grid would
 			// not show the result.
 			da.Fill(dataSet1, "Table1");
+			// Unbound and bound again: Mono's grid makes its rows only on binding or on a row
+			// change, and the first fill, which also adds the columns, raises neither.
+			dataGrid1.SetDataBinding(null, "");
+			dataGrid1.SetDataBinding(dataSet1, "Table1");
 			connection.Close();
 		}
 		
