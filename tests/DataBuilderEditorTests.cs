@@ -64,15 +64,25 @@ namespace Tests
 				Assert.Equal(new[] { "ItemId", "Title", "Price" }, b.Children("Tables", "Items", "Columns"));
 
 				b.Select("Tables", "Items");
-				Answer.Run(() => b.Field<ToolStripMenuItem>("cmCopyTblStruct").PerformClick());
+				b.Click("copyStructToolStripMenuItem");
 				CreateTableForm copy = Child<CreateTableForm>(b, "Copy Table Schema Items");
 				Builder.Field<TextBox>(copy, "txtTableName").Text = "ItemsCopy";
 				Answer.Run(() => Builder.Call(copy, "btSave_Click", null, EventArgs.Empty));
 				Assert.Equal(3, Schema("ItemsCopy").ColumnCount);
 				Assert.Equal(3, Schema("Items").ColumnCount);
 
+				// After a copy closed unsaved, Alter Table renames ItemsCopy to Bins instead of copying it.
 				b.Select("Tables", "ItemsCopy");
+				Answer.Run(() => b.Field<ToolStripMenuItem>("cmCopyTblStruct").PerformClick());
+				Builder.Call(Child<CreateTableForm>(b, "Copy Table Schema ItemsCopy"), "btCancel_Click", null, EventArgs.Empty);
+				b.Click("toolStripMenuItemAlterTbl");
+				alter = Child<CreateTableForm>(b, "Alter Table ItemsCopy");
+				Builder.Field<TextBox>(alter, "txtTableName").Text = "Bins";
+				Answer.Run(() => Builder.Call(alter, "btSave_Click", null, EventArgs.Empty));
+
+				b.Select("Tables", "Bins");
 				b.Click("toolStripDropTableButton");
+				Assert.Equal(new[] { "Customers", "Items", "Orders" }, b.Children("Tables").OrderBy(x => x));
 			}
 			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
 				Assert.Equal(new[] { "Customers", "Items", "Orders" }, db.EnumTables().Cast<string>().OrderBy(x => x).ToArray());

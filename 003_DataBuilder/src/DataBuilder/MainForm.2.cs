@@ -976,7 +976,7 @@ namespace DataBuilder
 		private void dropTableToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			if (DropTable())
-				mainTreeView.Nodes.Remove(currentNode);
+				currentNode.Remove();
 		}
 
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -1062,7 +1062,7 @@ namespace DataBuilder
 		private void toolStripMenuItem7_Click(object sender, EventArgs e)
 		{
 			if (DropTable())
-				mainTreeView.Nodes.Remove(currentNode);
+				currentNode.Remove();
 		}
 
 		private void exitToolStripMenuItem_Click(object sender, EventArgs e)

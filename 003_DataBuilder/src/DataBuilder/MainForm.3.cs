@@ -45,7 +45,7 @@ namespace DataBuilder
         {
             if (DropTable())
             {
-                mainTreeView.Nodes.Remove(currentNode);
+                currentNode.Remove();
             }
         }
 
@@ -410,8 +410,8 @@ namespace DataBuilder
         
         /// <summary>
         /// When copySchemaFlag is set, this creates a new table from the schema under the new name
-        /// instead of altering the old one. The flag is reset only on that path's success. A null
-        /// newTblName keeps the current name.
+        /// instead of altering the old one. The flag is reset on that path's success, and by the
+        /// next Alter Table click. A null newTblName keeps the current name.
         /// </summary>
         public bool AlterTable(IVistaDBTableSchema tblSchema, string newTblName)
         {
@@ -453,9 +453,10 @@ namespace DataBuilder
         }
 
         /// <summary>
-        /// The clicked item's caption decides the mode. "Copy structure" is handled as an alter
-        /// that sets copySchemaFlag, which AlterTable later reads. The flag is set before the
-        /// null-database check, so it can stay set without a form being opened.
+        /// The clicked item's caption decides the mode; the Table menu's copy item has a caption of
+        /// its own. "Copy structure" is handled as an alter that sets copySchemaFlag, which
+        /// AlterTable later reads; Alter Table clears it, so a copy that was not saved leaves no
+        /// trace.
         /// </summary>
         private void CreateTableForm(object sender, EventArgs e)
         {
@@ -463,8 +464,11 @@ namespace DataBuilder
             string mText = toolItem.Text;
             bool alter = false;
             if (mText.CompareTo(toolStripMenuItemAlterTbl.Text) == 0)
+            {
                 alter = true;
-            if (mText.CompareTo(cmCopyTblStruct.Text) == 0)
+                copySchemaFlag = false;
+            }
+            if (mText.CompareTo(cmCopyTblStruct.Text) == 0 || toolItem == copyStructToolStripMenuItem)
             {
                 alter = true;
                 copySchemaFlag = true;
