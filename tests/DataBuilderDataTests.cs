@@ -29,23 +29,37 @@ namespace Tests
 				Builder.Call(data, "gridData_CellFormatting", grid, cell);
 				Assert.Equal("<NULL>", cell.Value);
 
-				rows.Rows.Add(null, "Fuller", "USA", new byte[] { 1, 2, 3 });
+				Type(grid, grid.NewRowIndex, 1, "Fuller");
+				Type(grid, 0, 2, "Canada");
+				Assert.Equal(new object[] { 4, "Fuller", "USA" }, Enumerable.Range(0, 3).Select(c => grid[c, 3].Value).ToArray());
+				Assert.Equal("Canada", grid[2, 0].Value);
+				Builder.Field<DataTable>(data, "data").Rows[3]["Photo"] = new byte[] { 1, 2, 3 };
 				Application.DoEvents();
-				rows = Builder.Field<DataTable>(data, "data");
-				Assert.Equal(4, rows.Rows.Count);
-				Assert.Equal(4, rows.Rows[3]["Id"]);
 				grid.CurrentCell = grid.Rows[3].Cells[1];
 				Assert.Equal("Binary data (3 bytes)", Builder.Field<TextBox>(Builder.Field<MyPictureBox>(data, "pictureBox"), "txtBox").Text);
 
-				rows.Rows[0]["Country"] = "Canada";
+				grid.Rows[1].Selected = true;
+				Builder.Call(grid, "ProcessDataGridViewKey", new KeyEventArgs(Keys.Delete));
 				Application.DoEvents();
-				Assert.Equal("Canada", Builder.Field<DataTable>(data, "data").Rows[0]["Country"]);
-				Builder.Call(data, "gridData_UserDeletingRow", grid, new DataGridViewRowCancelEventArgs(grid.Rows[1]));
 				Assert.Equal(new[] { "Davolio", "O'Neil", "Fuller" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
 			}
 			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
 			using (IVistaDBTable t = db.OpenTable("Customers", false, true))
+			{
 				Assert.Equal(3, t.RowCount);
+				Assert.True(t.Find("'Fuller'", "Name", false, true));
+				Assert.Equal(3, ((byte[])t.Get("Photo").Value).Length);
+			}
+		}
+
+		/// <summary>Types a value into a cell of the grid and presses Tab, as a user does.</summary>
+		static void Type(DataGridView grid, int row, int column, string text)
+		{
+			grid.CurrentCell = grid.Rows[row].Cells[column];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = text;
+			Builder.Call(grid, "ProcessDialogKey", Keys.Tab);
+			Application.DoEvents();
 		}
 
 		[Fact]

@@ -65,6 +65,8 @@ namespace DataBuilder
 
 		protected override void Dispose( bool disposing )
 		{
+			// The grid's rows leave with it, not by the user.
+			gridData.RowsRemoved -= new DataGridViewRowsRemovedEventHandler(gridData_RowsRemoved);
 			if( disposing && components != null )
 			{
 				components.Dispose();
@@ -137,7 +139,8 @@ namespace DataBuilder
 			this.gridData.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.gridData_CellFormatting);
 			this.gridData.CurrentCellChanged += new System.EventHandler(this.gridData_CurrentCellChanged);
 			this.gridData.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.gridData_DataError);
-			this.gridData.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.gridData_UserDeletingRow);
+			this.gridData.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.gridData_CellValueChanged);
+			this.gridData.RowsRemoved += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(this.gridData_RowsRemoved);
 			// 
 			// panelPicture
 			// 
@@ -522,7 +525,9 @@ namespace DataBuilder
 		#region Rows
 
 		/// <summary>
-		/// Reads every row of the cursor into the grid's table, in the cursor's order.
+		/// Reads every row of the cursor into the table behind the grid, in the cursor's order, and
+		/// fills the grid from it. The grid is not bound to the table: Mono's grid, bound, drops a
+		/// typed new row and fails, and writes empty rows to the table when its new row is clicked.
 		/// </summary>
 		private void LoadRows()
 		{
@@ -550,7 +555,18 @@ namespace DataBuilder
 				}
 				data.AcceptChanges();
 				data.RowChanged += new DataRowChangeEventHandler(data_RowChanged);
-				gridData.DataSource = data;
+				gridData.Rows.Clear();
+				gridData.Columns.Clear();
+				foreach (DataColumn c in data.Columns)
+				{
+					DataGridViewColumn column = c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+					column.HeaderText = column.Name = c.ColumnName;
+					column.ValueType = c.DataType;
+					column.ReadOnly = c.ReadOnly;
+					gridData.Columns.Add(column);
+				}
+				foreach (DataRow row in data.Rows)
+					gridData.Rows.Add(row.ItemArray);
 				gridData.ReadOnly = readOnly;
 				gridData.AllowUserToAddRows = gridData.AllowUserToDeleteRows = !readOnly;
 				foreach (DataGridViewColumn column in gridData.Columns)
@@ -641,21 +657,52 @@ namespace DataBuilder
 			BeginInvoke(new MethodInvoker(ReloadRows));
 		}
 
-		private void gridData_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
+		/// <summary>
+		/// Puts a value entered in the grid into its row of the table, or into a new row of the table
+		/// for the grid's new row; the table's event writes it. The value is read once the event is
+		/// over: Mono's grid raises it before it stores the value.
+		/// </summary>
+		private void gridData_CellValueChanged(object sender, DataGridViewCellEventArgs e)
 		{
-			e.Cancel = true;
-			if (readOnly || e.Row.Index >= data.Rows.Count)
+			if (loading || e.RowIndex < 0)
+				return;
+			DataTable shown = data;
+			BeginInvoke(new MethodInvoker(delegate
+			{
+				if (shown != data)
+					return;
+				object value = gridData[e.ColumnIndex, e.RowIndex].Value ?? DBNull.Value;
+				if (e.RowIndex < data.Rows.Count)
+					data.Rows[e.RowIndex][e.ColumnIndex] = value;
+				else
+				{
+					DataRow row = data.NewRow();
+					row[e.ColumnIndex] = value;
+					data.Rows.Add(row);
+				}
+			}));
+		}
+
+		/// <summary>
+		/// Deletes a row that the user deleted from the grid; Mono's grid raises no UserDeletingRow.
+		/// The grid's position is the cursor's: rows deleted before it have left both.
+		/// </summary>
+		private void gridData_RowsRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
+		{
+			DataRow[] rows = data == null ? new DataRow[0] : data.Select();
+			if (loading || e.RowIndex >= rows.Length)
 				return;
 			try
 			{
-				MoveTo(e.Row.Index);
+				MoveTo(e.RowIndex);
 				table.Delete();
+				rows[e.RowIndex].Delete();
 			}
 			catch (VistaDB.Diagnostic.VistaDBException ex)
 			{
 				MessageBox.Show(ex.Message, "Row delete error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			ReloadRows();
+			BeginInvoke(new MethodInvoker(ReloadRows));
 		}
 
 		private void ReloadRows()
