@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -119,21 +120,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SavedConfigurationIsBesideTheDatabaseAndIsReadBack()
+		public void SavedConfigurationIsBesideTheDatabaseAndOpenedReachesTheWindows()
 		{
 			using (Builder b = new Builder(file))
 			{
-				DataBaseConfiguration config = b.Field<DataBaseConfiguration>("dbConfig");
-				TableConfigInfo info = new TableConfigInfo();
-				info.IsFilter = true;
-				info.Filter = "Amount > 10";
-				config.SetTableConfig("Orders", info);
+				string other = Path.Combine(folder, "other.vdc3");
+				b.Select("SQL Query");
+				TextBox query = Builder.Field<TextBox>(b.Field<SQLForm>("sqlForm"), "txtQuery");
+				query.Text = "SELECT * FROM Orders";
+				b.Select("Tables", "Orders", "Data");
+				DataForm data = b.Field<DataForm>("dataForm");
+				Builder.Field<CheckBox>(data, "chFilter").Checked = true;
+				Builder.Field<TextBox>(data, "txtFilter").Text = "Amount > 10";
+				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
 				b.Click("saveConfigurationToolStripMenuItem");
 				Assert.True(File.Exists(Path.Combine(folder, "Shop.vdc3")));
-				config.SetTableConfig("Orders", new TableConfigInfo());
-				Answer.Files.Enqueue(Path.Combine(folder, "Shop.vdc3"));
+				Answer.Files.Enqueue(other);
+				b.Click("saveConfigurationAsToolStripMenuItem");
+				Assert.True(File.Exists(other));
+
+				Builder.Field<CheckBox>(data, "chFilter").Checked = false;
+				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
+				b.Select("SQL Query");
+				query.Text = "SELECT 1";
+				Answer.Files.Enqueue(other);
 				b.Click("openDatabaseConfigurationToolStripMenuItem");
-				Assert.Equal("Amount > 10", config.GetTableConfig("Orders").Filter);
+				Assert.Equal("SELECT * FROM Orders", query.Text);
+				b.Select("Tables", "Orders", "Data");
+				Assert.Equal(new object[] { 50 }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Amount"]).ToArray());
 			}
 		}
 

@@ -154,7 +154,7 @@ namespace Tests
 		[Fact]
 		public void ClosingKeepsTheWindowsPlaceTheOptionsAndTheRecentFiles()
 		{
-			using (Builder b = new Builder(file))
+			using (Builder b = new Builder(Path.GetFileName(file)))
 			{
 				b.Main.Location = new System.Drawing.Point(40, 30);
 				b.Main.Size = new System.Drawing.Size(700, 500);

@@ -96,7 +96,7 @@ namespace DataBuilder
 			}
 			else
 			{
-				this.fileName = fileName;
+				this.fileName = Path.GetFullPath(fileName);
 				// The form is shown before opening, so password prompts and error boxes raised by
 				// OpenDatabase have a visible owner window.
 				Show();
@@ -1130,7 +1130,14 @@ namespace DataBuilder
 
 		private void openDatabaseConfigurationToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			// The shown window and the last data window give their settings to the configuration
+			// before it is replaced, and the selected node's window is shown again with its settings.
+			ClearRightPanel();
+			dataForm.ClearDataBinding();
 			LoadDBConfiguration(true);
+			sqlForm.CleatQueryWnd();
+			if (mainTreeView.SelectedNode != null)
+				mainTreeView_AfterSelect(mainTreeView, null);
 		}
 
 		#endregion
