@@ -555,7 +555,6 @@ namespace DataBuilder
 				}
 				data.AcceptChanges();
 				data.RowChanged += new DataRowChangeEventHandler(data_RowChanged);
-				gridData.Rows.Clear();
 				gridData.Columns.Clear();
 				foreach (DataColumn c in data.Columns)
 				{
@@ -563,15 +562,13 @@ namespace DataBuilder
 					column.HeaderText = column.Name = c.ColumnName;
 					column.ValueType = c.DataType;
 					column.ReadOnly = c.ReadOnly;
+					column.Visible = c.DataType != typeof(byte[]);
 					gridData.Columns.Add(column);
 				}
 				foreach (DataRow row in data.Rows)
 					gridData.Rows.Add(row.ItemArray);
 				gridData.ReadOnly = readOnly;
 				gridData.AllowUserToAddRows = gridData.AllowUserToDeleteRows = !readOnly;
-				foreach (DataGridViewColumn column in gridData.Columns)
-					if (column.ValueType == typeof(byte[]))
-						column.Visible = false;
 				panelPicture.Visible = binary;
 				btLoadImage.Enabled = !readOnly;
 			}
