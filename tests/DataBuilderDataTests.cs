@@ -29,10 +29,12 @@ namespace Tests
 				Builder.Call(data, "gridData_CellFormatting", grid, cell);
 				Assert.Equal("<NULL>", cell.Value);
 
-				Type(grid, grid.NewRowIndex, 1, "Fuller");
-				Type(grid, 0, 2, "Canada");
-				Assert.Equal(new object[] { 4, "Fuller", "USA" }, Enumerable.Range(0, 3).Select(c => grid[c, 3].Value).ToArray());
-				Assert.Equal("Canada", grid[2, 0].Value);
+				Type(grid, grid.NewRowIndex, "Fuller", "Canada");
+				Type(grid, grid.NewRowIndex, "Verne");
+				Type(grid, 0, "Davies", "Mexico");
+				Assert.Equal(new object[] { 4, "Fuller", "Canada" }, Enumerable.Range(0, 3).Select(c => grid[c, 3].Value).ToArray());
+				Assert.Equal(new object[] { "Davies", "Mexico" }, new[] { grid[1, 0].Value, grid[2, 0].Value });
+				Assert.Equal(new object[] { 5, "Verne", "USA" }, Enumerable.Range(0, 3).Select(c => grid[c, 4].Value).ToArray());
 				Builder.Field<DataTable>(data, "data").Rows[3]["Photo"] = new byte[] { 1, 2, 3 };
 				Application.DoEvents();
 				grid.CurrentCell = grid.Rows[3].Cells[1];
@@ -41,25 +43,28 @@ namespace Tests
 				grid.Rows[1].Selected = true;
 				Builder.Call(grid, "ProcessDataGridViewKey", new KeyEventArgs(Keys.Delete));
 				Application.DoEvents();
-				Assert.Equal(new[] { "Davolio", "O'Neil", "Fuller" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+				Assert.Equal(new[] { "Davies", "O'Neil", "Fuller", "Verne" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
 			}
 			using (IVistaDBDatabase db = VistaDBEngine.Connections.OpenDDA().OpenDatabase(file, VistaDBDatabaseOpenMode.NonexclusiveReadOnly, null))
 			using (IVistaDBTable t = db.OpenTable("Customers", false, true))
 			{
-				Assert.Equal(3, t.RowCount);
+				Assert.Equal(4, t.RowCount);
 				Assert.True(t.Find("'Fuller'", "Name", false, true));
 				Assert.Equal(3, ((byte[])t.Get("Photo").Value).Length);
 			}
 		}
 
-		/// <summary>Types a value into a cell of the grid and presses Tab, as a user does.</summary>
-		static void Type(DataGridView grid, int row, int column, string text)
+		/// <summary>Types values into a row of the grid from its Name cell on, with Tab between them and Enter after the last, as a user does.</summary>
+		static void Type(DataGridView grid, int row, params string[] texts)
 		{
-			grid.CurrentCell = grid.Rows[row].Cells[column];
-			grid.BeginEdit(true);
-			grid.EditingControl.Text = text;
-			Builder.Call(grid, "ProcessDialogKey", Keys.Tab);
-			Application.DoEvents();
+			grid.CurrentCell = grid.Rows[row].Cells[1];
+			for (int i = 0; i < texts.Length; i++)
+			{
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = texts[i];
+				Builder.Call(grid, "ProcessDialogKey", i < texts.Length - 1 ? Keys.Tab : Keys.Enter);
+				Application.DoEvents();
+			}
 		}
 
 		[Fact]

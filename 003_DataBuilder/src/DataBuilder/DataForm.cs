@@ -555,6 +555,7 @@ namespace DataBuilder
 				}
 				data.AcceptChanges();
 				data.RowChanged += new DataRowChangeEventHandler(data_RowChanged);
+				gridData.Rows.Clear();
 				gridData.Columns.Clear();
 				foreach (DataColumn c in data.Columns)
 				{
@@ -702,10 +703,18 @@ namespace DataBuilder
 			BeginInvoke(new MethodInvoker(ReloadRows));
 		}
 
+		/// <summary>
+		/// Reads the rows again and puts the current cell back at its place, so that typing goes on
+		/// in the cell that the user moved to.
+		/// </summary>
 		private void ReloadRows()
 		{
-			if (table != null)
-				LoadRows();
+			if (table == null)
+				return;
+			Point cell = gridData.CurrentCellAddress;
+			LoadRows();
+			if (cell.X >= 0 && cell.Y >= 0 && cell.Y < gridData.Rows.Count)
+				gridData.CurrentCell = gridData[cell.X, cell.Y];
 		}
 
 		/// <summary>
