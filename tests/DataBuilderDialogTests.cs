@@ -125,20 +125,21 @@ namespace Tests
 			using (Builder b = new Builder(file))
 			{
 				string other = Path.Combine(folder, "other.vdc3");
-				b.Select("SQL Query");
-				TextBox query = Builder.Field<TextBox>(b.Field<SQLForm>("sqlForm"), "txtQuery");
-				query.Text = "SELECT * FROM Orders";
 				b.Select("Tables", "Orders", "Data");
 				DataForm data = b.Field<DataForm>("dataForm");
 				Builder.Field<CheckBox>(data, "chFilter").Checked = true;
 				Builder.Field<TextBox>(data, "txtFilter").Text = "Amount > 10";
 				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
+				b.Select("SQL Query");
+				TextBox query = Builder.Field<TextBox>(b.Field<SQLForm>("sqlForm"), "txtQuery");
+				query.Text = "SELECT * FROM Orders";
 				b.Click("saveConfigurationToolStripMenuItem");
 				Assert.True(File.Exists(Path.Combine(folder, "Shop.vdc3")));
 				Answer.Files.Enqueue(other);
 				b.Click("saveConfigurationAsToolStripMenuItem");
 				Assert.True(File.Exists(other));
 
+				b.Select("Tables", "Orders", "Data");
 				Builder.Field<CheckBox>(data, "chFilter").Checked = false;
 				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
 				b.Select("SQL Query");

@@ -78,6 +78,7 @@ namespace DataBuilder
 			this.txtQuery.TabIndex = 0;
 			this.txtQuery.WordWrap = false;
 			this.txtQuery.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtQuery_KeyDown);
+			this.txtQuery.TextChanged += new System.EventHandler(this.txtQuery_TextChanged);
 			// 
 			// btRun
 			// 
@@ -240,6 +241,15 @@ namespace DataBuilder
 		{
 			if (e.KeyCode == Keys.F5)
 				RunQuery();
+		}
+
+		/// <summary>
+		/// The shown query is the configuration's, so that a configuration saved meanwhile keeps it.
+		/// </summary>
+		private void txtQuery_TextChanged(object sender, EventArgs e)
+		{
+			if (Visible)
+				config.SqlQuery = txtQuery.Text;
 		}
 
 		private void gridResults_DataError(object sender, DataGridViewDataErrorEventArgs e)
