@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -18,10 +19,15 @@ namespace Tests
 		protected readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "builder" + Guid.NewGuid().ToString("N"))).FullName;
 		readonly string saved = Directory.GetCurrentDirectory();
 		protected readonly string file;
+		const string Settings = @"Software\DataBuilder";
+		/// <summary>The user's own settings, given back when the test is over; null when there were none.</summary>
+		readonly Dictionary<string, Tuple<object, RegistryValueKind>> found;
 
 		protected ShopDatabase()
 		{
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\DataBuilder", false);
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Settings))
+				found = key == null ? null : key.GetValueNames().ToDictionary(n => n, n => Tuple.Create(key.GetValue(n), key.GetValueKind(n)));
+			Registry.CurrentUser.DeleteSubKeyTree(Settings, false);
 			file = Path.Combine(folder, "Shop.vdb3");
 			using (VistaDBConnection c = new VistaDBConnection())
 				new VistaDBCommand("CREATE DATABASE '" + file + "';" +
@@ -46,6 +52,11 @@ namespace Tests
 
 		public void Dispose()
 		{
+			Registry.CurrentUser.DeleteSubKeyTree(Settings, false);
+			if (found != null)
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Settings))
+					foreach (KeyValuePair<string, Tuple<object, RegistryValueKind>> value in found)
+						key.SetValue(value.Key, value.Value.Item1, value.Value.Item2);
 			Directory.SetCurrentDirectory(saved);
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
