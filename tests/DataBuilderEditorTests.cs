@@ -198,6 +198,9 @@ namespace Tests
 				b.Select("Assemblies");
 				b.Click("toolStripButtonCreateAss");
 				CreateAsmForm add = Child<CreateAsmForm>(b, "Add Assembly");
+				Answer.Run(() => Builder.Call(add, "btOK_Click", null, EventArgs.Empty));
+				Assert.False(add.IsDisposed);
+				Assert.Empty(b.Children("Assemblies"));
 				Builder.Field<TextBox>(add, "txtFileName").Text = typeof(CLRProcs.EmployeeProcs).Assembly.Location;
 				Answer.Run(() => Builder.Call(add, "btOK_Click", null, EventArgs.Empty));
 				Assert.Equal(new[] { "CLRProcs" }, b.Children("Assemblies"));

@@ -182,7 +182,7 @@ namespace DataBuilder
 
 		private void btOK_Click(object sender, System.EventArgs e)
 		{
-			if (mainForm.CreateAssembly(txtName.Text.Trim(), Path.GetFullPath(txtFileName.Text), txtDescription.Text))
+			if (mainForm.CreateAssembly(txtName.Text.Trim(), txtFileName.Text, txtDescription.Text))
 				Close();
 		}
 
