@@ -68,12 +68,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void FilterScopeIndexAndFindChangeTheRowsAndComeBackWithTheConfiguration()
+		public void GoToFilterScopeIndexAndFindChangeTheRowsAndComeBackWithTheConfiguration()
 		{
 			using (Builder b = new Builder(file))
 			{
 				b.Select("Tables", "Customers", "Data");
 				DataForm data = b.Field<DataForm>("dataForm");
+				foreach (int number in new[] { 3, 2 })
+				{
+					Builder.Field<NumericUpDown>(data, "numRecNo").Text = number.ToString();
+					Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
+					Assert.Equal(number - 1, Builder.Field<DataGridView>(data, "gridData").CurrentRow.Index);
+				}
 				Builder.Field<CheckBox>(data, "chFilter").Checked = true;
 				Builder.Field<TextBox>(data, "txtFilter").Text = "Id > 1";
 				Builder.Field<ComboBox>(data, "cbIndex").SelectedItem = "Name";

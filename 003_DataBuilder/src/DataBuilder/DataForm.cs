@@ -463,6 +463,11 @@ namespace DataBuilder
 			info.IsFts = chFts.Checked;
 			info.FtsField = (string)cbFtsField.SelectedItem;
 			info.FtsPattern = txtFtsPattern.Text;
+			// Mono's box reads a typed number only after a change of its text that it did not make
+			// itself, and after it has read one it can miss the next; the typed text is set again.
+			string recNo = numRecNo.Text;
+			numRecNo.Text = string.Empty;
+			numRecNo.Text = recNo;
 			info.RecNo = (int)numRecNo.Value;
 			info.FindExpression = txtFind.Text;
 			info.EvalTest = txtEval.Text;
