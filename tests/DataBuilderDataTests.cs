@@ -82,6 +82,12 @@ namespace Tests
 				}
 				Builder.Field<CheckBox>(data, "chFilter").Checked = true;
 				Builder.Field<TextBox>(data, "txtFilter").Text = "Id > 1";
+				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
+				Builder.Field<TextBox>(data, "txtFilter").Text = "Id >>";
+				Assert.Contains("syntax error", Answer.Run(() => { Builder.Call(data, "btApply_Click", null, EventArgs.Empty); }));
+				Type(Builder.Field<DataGridView>(data, "gridData"), 2, "Oneil");
+				Assert.Equal(new object[] { "Davolio", "Buchanan", "Oneil" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
+				Builder.Field<TextBox>(data, "txtFilter").Text = "Id > 1";
 				Builder.Field<ComboBox>(data, "cbIndex").SelectedItem = "Name";
 				Builder.Field<CheckBox>(data, "chScope").Checked = true;
 				Builder.Field<TextBox>(data, "txtScopeLow").Text = "A";

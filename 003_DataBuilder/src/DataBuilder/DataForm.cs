@@ -482,16 +482,24 @@ namespace DataBuilder
 		{
 			try
 			{
-				table.ResetFilter();
-				table.ActiveIndex = info.IndexName;
-				if (info.IsScope && info.IndexName != null)
-					table.SetScope(info.ScopeLow, info.ScopeHigh);
-				string filter = info.IsFilter && !string.IsNullOrEmpty(info.Filter) ? "(" + info.Filter + ")" : null;
-				if (info.IsFts && !string.IsNullOrEmpty(info.FtsField) && !string.IsNullOrEmpty(info.FtsPattern))
-					filter = (filter == null ? "" : filter + " AND ") + "[" + info.FtsField.Replace("]", "]]") + "] LIKE '%"
-						+ info.FtsPattern.Replace("'", "''") + "%'";
-				table.SetFilter(filter, true);
-				LoadRows();
+				// The rows are shown again even when a setting is refused: the cursor's filter is reset
+				// by then, and the grid must show the rows that edits go to.
+				try
+				{
+					table.ResetFilter();
+					table.ActiveIndex = info.IndexName;
+					if (info.IsScope && info.IndexName != null)
+						table.SetScope(info.ScopeLow, info.ScopeHigh);
+					string filter = info.IsFilter && !string.IsNullOrEmpty(info.Filter) ? "(" + info.Filter + ")" : null;
+					if (info.IsFts && !string.IsNullOrEmpty(info.FtsField) && !string.IsNullOrEmpty(info.FtsPattern))
+						filter = (filter == null ? "" : filter + " AND ") + "[" + info.FtsField.Replace("]", "]]") + "] LIKE '%"
+							+ info.FtsPattern.Replace("'", "''") + "%'";
+					table.SetFilter(filter, true);
+				}
+				finally
+				{
+					LoadRows();
+				}
 				if (info.RecNo > 0 && info.RecNo <= gridData.Rows.Count)
 					SelectRow(info.RecNo - 1);
 				if (!string.IsNullOrEmpty(info.FindExpression) && info.IndexName != null)
