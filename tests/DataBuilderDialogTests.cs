@@ -120,8 +120,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SavedConfigurationIsBesideTheDatabaseAndOpenedReachesTheWindows()
+		public void SavedConfigurationIsBesideItsDatabaseAndOpenedReachesTheWindows()
 		{
+			string copy = Path.Combine(folder, "Copy.vdb3");
+			File.Copy(file, copy);
 			using (Builder b = new Builder(file))
 			{
 				string other = Path.Combine(folder, "other.vdc3");
@@ -149,6 +151,19 @@ namespace Tests
 				Assert.Equal("SELECT * FROM Orders", query.Text);
 				b.Select("Tables", "Orders", "Data");
 				Assert.Equal(new object[] { 50 }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Amount"]).ToArray());
+
+				b.Select("SQL Query");
+				query.Text = "SELECT 2";
+				Answer.Files.Enqueue(copy);
+				b.Click("openVistaDB3DatabaseToolStripMenuItem");
+				Assert.Contains("SELECT 2", File.ReadAllText(Path.Combine(folder, "Shop.vdc3")));
+				Assert.False(File.Exists(Path.ChangeExtension(copy, ".vdc3")));
+				b.Select("SQL Query");
+				Assert.Equal("", query.Text);
+				b.Select("Tables", "Orders", "Data");
+				Assert.Equal(2, Builder.Field<DataTable>(data, "data").Rows.Count);
+				b.Click("closeDBtoolStripMenuItem");
+				Assert.DoesNotMatch("SELECT|Amount", File.ReadAllText(Path.ChangeExtension(copy, ".vdc3")));
 			}
 		}
 

@@ -153,6 +153,7 @@ namespace DataBuilder
 					return;
 				this.Text = "VistaDB DataBuilder 3.0";
 				CloseAllWindows();
+				dataForm.ClearDataBinding();
 				database.Dispose();
 				sqlForm.CleatQueryWnd();
 				sqlForm.CleatResults();
@@ -162,6 +163,9 @@ namespace DataBuilder
 				if (autoSaveConfigFile || MessageBox.Show("Save Database Configuration?", "DataBuilder",
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					SaveDBConfiguration(false);
+				// The configuration belongs to the closed database; the next one starts without it.
+				dbConfig.SqlQuery = null;
+				dbConfig.Tables = new List<DataBaseConfiguration.TableEntry>();
 			}
 			finally
 			{
@@ -173,15 +177,21 @@ namespace DataBuilder
 		}
 
 		/// <summary>
-		/// Keeps the current password across the reset so the file can be reopened in another mode
-		/// without prompting again.
+		/// Keeps the current password and configuration across the reset so the file can be reopened
+		/// in another mode without prompting again.
 		/// </summary>
 		private void ClearDatabase(bool savePassword)
 		{
 			string s = password;
+			string query = dbConfig.SqlQuery;
+			List<DataBaseConfiguration.TableEntry> tables = dbConfig.Tables;
 			this.ClearDatabase();
 			if (savePassword)
+			{
 				password = s;
+				dbConfig.SqlQuery = query;
+				dbConfig.Tables = tables;
+			}
 		}
 
 		#endregion
@@ -369,9 +379,11 @@ namespace DataBuilder
 				// recent-file and reopen paths use this.
 				if (showDialog && fd.ShowDialog() != DialogResult.OK)
 					return false;
+				// The open database is closed, and its configuration saved, under its own name
+				// before the chosen file's name replaces it.
+				ClearDatabase();
 				if (showDialog)
 					fileName = fd.FileName;
-				ClearDatabase();
 				bool first = true;
 				// The loop retries the open after a password prompt or an upgrade pack. It ends
 				// only by return: success, cancel, or an unhandled error.
