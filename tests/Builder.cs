@@ -51,6 +51,19 @@ namespace Tests
 			catch (TargetInvocationException e) { throw e.InnerException; }
 		}
 
+		/// <summary>Types values into a row of a grid from a cell on, with Tab between them and Enter after the last, as a user does.</summary>
+		public static void Type(DataGridView grid, int row, int column, params string[] texts)
+		{
+			grid.CurrentCell = grid.Rows[row].Cells[column];
+			for (int i = 0; i < texts.Length; i++)
+			{
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = texts[i];
+				Call(grid, "ProcessDialogKey", i < texts.Length - 1 ? Keys.Tab : Keys.Enter);
+				Application.DoEvents();
+			}
+		}
+
 		public TreeView Tree { get { return Field<TreeView>("mainTreeView"); } }
 
 		/// <summary>The node at the path of texts below the root, or null.</summary>

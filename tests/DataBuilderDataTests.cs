@@ -29,9 +29,9 @@ namespace Tests
 				Builder.Call(data, "gridData_CellFormatting", grid, cell);
 				Assert.Equal("<NULL>", cell.Value);
 
-				Type(grid, grid.NewRowIndex, "Fuller", "Canada");
-				Type(grid, grid.NewRowIndex, "Verne");
-				Type(grid, 0, "Davies", "Mexico");
+				Builder.Type(grid, grid.NewRowIndex, 1, "Fuller", "Canada");
+				Builder.Type(grid, grid.NewRowIndex, 1, "Verne");
+				Builder.Type(grid, 0, 1, "Davies", "Mexico");
 				Assert.Equal(new object[] { 4, "Fuller", "Canada" }, Enumerable.Range(0, 3).Select(c => grid[c, 3].Value).ToArray());
 				Assert.Equal(new object[] { "Davies", "Mexico" }, new[] { grid[1, 0].Value, grid[2, 0].Value });
 				Assert.Equal(new object[] { 5, "Verne", "USA" }, Enumerable.Range(0, 3).Select(c => grid[c, 4].Value).ToArray());
@@ -54,19 +54,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Types values into a row of the grid from its Name cell on, with Tab between them and Enter after the last, as a user does.</summary>
-		static void Type(DataGridView grid, int row, params string[] texts)
-		{
-			grid.CurrentCell = grid.Rows[row].Cells[1];
-			for (int i = 0; i < texts.Length; i++)
-			{
-				grid.BeginEdit(true);
-				grid.EditingControl.Text = texts[i];
-				Builder.Call(grid, "ProcessDialogKey", i < texts.Length - 1 ? Keys.Tab : Keys.Enter);
-				Application.DoEvents();
-			}
-		}
-
 		[Fact]
 		public void GoToFilterScopeIndexAndFindChangeTheRowsAndComeBackWithTheConfiguration()
 		{
@@ -85,7 +72,7 @@ namespace Tests
 				Builder.Call(data, "btApply_Click", null, EventArgs.Empty);
 				Builder.Field<TextBox>(data, "txtFilter").Text = "Id >>";
 				Assert.Contains("syntax error", Answer.Run(() => { Builder.Call(data, "btApply_Click", null, EventArgs.Empty); }));
-				Type(Builder.Field<DataGridView>(data, "gridData"), 2, "Oneil");
+				Builder.Type(Builder.Field<DataGridView>(data, "gridData"), 2, 1, "Oneil");
 				Assert.Equal(new object[] { "Davolio", "Buchanan", "Oneil" }, Builder.Field<DataTable>(data, "data").Rows.Cast<DataRow>().Select(r => r["Name"]).ToArray());
 				Builder.Field<TextBox>(data, "txtFilter").Text = "Id > 1";
 				Builder.Field<ComboBox>(data, "cbIndex").SelectedItem = "Name";

@@ -10,7 +10,9 @@ namespace DataBuilder
 {
 	/// <summary>
 	/// Child window that creates a table, or alters or copies one: the table's name and a grid of
-	/// its columns. The grid's table has the columns that MainForm.ConvertToTblStructure reads.
+	/// its columns. The grid is filled from a table with the columns that
+	/// MainForm.ConvertToTblStructure reads, and read back into it on Save. The grid is not bound
+	/// to the table: Mono's grid, bound, adds rows when its new row is entered and fails on them.
 	/// </summary>
 	public class CreateTableForm : System.Windows.Forms.Form
 	{
@@ -131,9 +133,23 @@ namespace DataBuilder
 			columns = CreateColumnsTable();
 			if (alter)
 				FillColumns(schema);
-			gridColumns.DataSource = columns;
+			foreach (DataColumn c in columns.Columns)
+			{
+				DataGridViewColumn column = c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+				column.HeaderText = column.Name = c.ColumnName;
+				column.ValueType = c.DataType;
+				gridColumns.Columns.Add(column);
+			}
 			ReplaceWithComboBox("Column Type", Enum.GetValues(typeof(VistaDBType)));
 			ReplaceWithComboBox("Encoding", new object[] { Encoding.ASCII, Encoding.UTF8, Encoding.Unicode, Encoding.GetEncoding(1252) });
+			// The table keeps a type as its number; the drop-down lists the types themselves.
+			foreach (DataRow row in columns.Rows)
+				gridColumns["Column Type", gridColumns.Rows.Add(row.ItemArray)].Value = (VistaDBType)row["Column Type"];
+			// Wired once the table's rows are in: they have all their values.
+			gridColumns.CellValueChanged += new DataGridViewCellEventHandler(gridColumns_CellValueChanged);
+			// Mono's drop-down cells make the form's binding context on first use, and the grid,
+			// told of it, moves its current cell to the first row; it is made here instead.
+			BindingContext = new BindingContext();
 		}
 
 		/// <summary>
@@ -228,6 +244,16 @@ namespace DataBuilder
 		private void btSave_Click(object sender, System.EventArgs e)
 		{
 			gridColumns.EndEdit();
+			columns.Rows.Clear();
+			foreach (DataGridViewRow gridRow in gridColumns.Rows)
+				if (!gridRow.IsNewRow)
+				{
+					DataRow row = columns.NewRow();
+					foreach (DataColumn c in columns.Columns)
+						if (gridRow.Cells[c.ColumnName].Value != null)
+							row[c] = gridRow.Cells[c.ColumnName].Value;
+					columns.Rows.Add(row);
+				}
 			string name = txtTableName.Text.Trim();
 			if (name.Length == 0 || columns.Rows.Count == 0)
 			{
@@ -249,6 +275,29 @@ namespace DataBuilder
 
 		private void gridColumns_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
+		}
+
+		/// <summary>
+		/// A row that the user adds gets the table's default values once its first value is entered.
+		/// They are set once the event is over: Mono's grid raises it while the row is still its new
+		/// row. A cell already in edit shows its default too.
+		/// </summary>
+		private void gridColumns_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+		{
+			BeginInvoke(new MethodInvoker(delegate
+			{
+				if (e.RowIndex < 0 || e.RowIndex >= gridColumns.NewRowIndex)
+					return;
+				bool filled = false;
+				foreach (DataColumn c in columns.Columns)
+					if (gridColumns[c.ColumnName, e.RowIndex].Value == null)
+					{
+						gridColumns[c.ColumnName, e.RowIndex].Value = c.DefaultValue;
+						filled = true;
+					}
+				if (filled)
+					gridColumns.RefreshEdit();
+			}));
 		}
 
 		private void CreateTableForm_FormClosed(object sender, FormClosedEventArgs e)
