@@ -134,12 +134,7 @@ namespace DataBuilder
 			if (alter)
 				FillColumns(schema);
 			foreach (DataColumn c in columns.Columns)
-			{
-				DataGridViewColumn column = c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
-				column.HeaderText = column.Name = c.ColumnName;
-				column.ValueType = c.DataType;
-				gridColumns.Columns.Add(column);
-			}
+				gridColumns.Columns.Add(DataForm.GridColumn(c));
 			ReplaceWithComboBox("Column Type", Enum.GetValues(typeof(VistaDBType)));
 			ReplaceWithComboBox("Encoding", new object[] { Encoding.ASCII, Encoding.UTF8, Encoding.Unicode, Encoding.GetEncoding(1252) });
 			// The table keeps a type as its number; the drop-down lists the types themselves.
@@ -216,7 +211,6 @@ namespace DataBuilder
 			DataGridViewComboBoxColumn combo = new DataGridViewComboBoxColumn();
 			combo.Name = name;
 			combo.HeaderText = name;
-			combo.DataPropertyName = name;
 			foreach (object item in items)
 				combo.Items.Add(item);
 			if (name == "Encoding")

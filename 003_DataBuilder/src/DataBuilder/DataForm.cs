@@ -572,9 +572,7 @@ namespace DataBuilder
 				gridData.Columns.Clear();
 				foreach (DataColumn c in data.Columns)
 				{
-					DataGridViewColumn column = c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
-					column.HeaderText = column.Name = c.ColumnName;
-					column.ValueType = c.DataType;
+					DataGridViewColumn column = GridColumn(c);
 					column.ReadOnly = c.ReadOnly;
 					column.Visible = c.DataType != typeof(byte[]);
 					gridData.Columns.Add(column);
@@ -590,6 +588,17 @@ namespace DataBuilder
 			{
 				loading = false;
 			}
+		}
+
+		/// <summary>
+		/// An unbound grid's column for a table's column: a check box for a bool, else a text box.
+		/// </summary>
+		internal static DataGridViewColumn GridColumn(DataColumn c)
+		{
+			DataGridViewColumn column = c.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+			column.HeaderText = column.Name = c.ColumnName;
+			column.ValueType = c.DataType;
+			return column;
 		}
 
 		/// <summary>
