@@ -38,7 +38,9 @@ namespace Tests
 				Builder.Field<DataTable>(data, "data").Rows[3]["Photo"] = new byte[] { 1, 2, 3 };
 				Application.DoEvents();
 				grid.CurrentCell = grid.Rows[3].Cells[1];
-				Assert.Equal("Binary data (3 bytes)", Builder.Field<TextBox>(Builder.Field<MyPictureBox>(data, "pictureBox"), "txtBox").Text);
+				TextBox binary = Builder.Field<TextBox>(Builder.Field<MyPictureBox>(data, "pictureBox"), "txtBox");
+				Assert.Equal("Binary data (3 bytes)", binary.Text);
+				Assert.Equal(System.Drawing.Point.Empty, binary.Location);
 
 				grid.Rows[1].Selected = true;
 				Builder.Call(grid, "ProcessDataGridViewKey", new KeyEventArgs(Keys.Delete));
@@ -163,6 +165,12 @@ namespace Tests
 				Assert.Equal("'USA'", db.TableSchema("Customers").Defaults["Country"].Expression);
 				Assert.NotNull(db.TableSchema("Customers").Indexes["Name"]);
 			}
+			VistaDBReader.VistaDB30Reader reader = new VistaDBReader.VistaDB30Reader(file, null, VistaDBDatabaseOpenMode.NonexclusiveReadOnly);
+			Assert.Throws<ArgumentNullException>(() => reader.GetDatabaseStructure());
+			Assert.Throws<ArgumentNullException>(() => reader.OpenTable("Orders"));
+			reader.OpenDatabase();
+			Assert.Throws<ArgumentNullException>(() => reader.OpenTable(""));
+			reader.CloseDatabase();
 		}
 	}
 }

@@ -130,6 +130,9 @@ namespace Tests
 				objects.Items.Cast<ListViewItem>().First(i => i.Text == "SmallAmount").Selected = true;
 				Answer.Run(() => manager.Modify(), Answer.Dialog<ConstraintsEditForm>(f => f.ConstrExpression = "Amount < 500"));
 				Assert.Equal("Amount < 500", Schema("Orders").Constraints["SmallAmount"].Expression);
+				objects.Items.Cast<ListViewItem>().First(i => i.Text == "SmallAmount").Selected = true;
+				Answer.Run(() => manager.Modify(), Answer.Dialog<ConstraintsEditForm>(f => f.ConstrExpression = "Amount < 10"));
+				Assert.Equal("Amount < 500", Schema("Orders").Constraints["SmallAmount"].Expression);
 				b.Select("Tables", "Orders", "Constraints", "SmallAmount");
 				b.Click("toolStripDelConstraint");
 				Assert.Null(Schema("Orders").Constraints["SmallAmount"]);
@@ -158,6 +161,20 @@ namespace Tests
 				b.Select("Tables", "Orders", "Indexes", "ByAmount");
 				b.Click("toolStripDelIndex");
 				Assert.Null(Schema("Orders").Indexes["ByAmount"]);
+
+				b.Select("Tables", "Orders", "Indexes");
+				b.Click("toolStripMngIndexButton", Answer.Dialog<IndexEditForm>(f =>
+				{
+					f.IndexName = "Big";
+					f.VIndex = true;
+					Builder.Field<ListBox>(f, "listBoxTableCols").SelectedItem = "Amount";
+					Builder.Field<Button>(f, "buttonRight").PerformClick();
+					f.ForExpression = "Amount > 10";
+				}));
+				objects.Items.Cast<ListViewItem>().First(i => i.Text == "Big").Selected = true;
+				Answer.Run(() => manager.Modify(), Answer.Dialog<IndexEditForm>(f => f.Unique = true));
+				IVistaDBIndexInformation big = Schema("Orders").Indexes["Big"];
+				Assert.Equal(new object[] { true, true, "Amount", "Amount > 10" }, new object[] { big.Unique, big.VIndex, big.KeyExpression, big.ForExpression });
 			}
 		}
 

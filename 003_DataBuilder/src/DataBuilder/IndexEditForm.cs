@@ -483,6 +483,11 @@ namespace DataBuilder
         else
           return this.textBoxKeyExpression.Text;
       }
+      // A V-index's key expression; a standard index takes its columns from SetKeyExpression.
+      set
+      {
+        this.textBoxKeyExpression.Text = value;
+      }
     }
 
     public void SetKeyExpression(IVistaDBKeyColumn[] keyCols)
@@ -528,8 +533,10 @@ namespace DataBuilder
         return;
       if (this.comboBoxTypeIndex.SelectedIndex == 0)
       {
-        // A new standard-index column always starts ascending.
-        this.dataGridViewIndexCols.Rows.Add(this.listBoxTableCols.SelectedItem.ToString(), false);
+        // A new standard-index column always starts ascending; a column already in the key is not
+        // added again.
+        if (!this.FindColumnInGrid(this.listBoxTableCols.SelectedItem.ToString()))
+          this.dataGridViewIndexCols.Rows.Add(this.listBoxTableCols.SelectedItem.ToString(), false);
       }
       else
       {
@@ -597,9 +604,10 @@ namespace DataBuilder
 
     private void IndexEditForm_Load(object sender, EventArgs e)
     {
-      // The index starts at -1, so this fires the type-change handler, which empties the grid and
-      // both expression boxes.
-      this.comboBoxTypeIndex.SelectedIndex = 0;
+      // A new index starts at -1, so this fires the type-change handler, which empties the grid and
+      // both expression boxes. A type set by the caller stays, with its columns and expressions.
+      if (this.comboBoxTypeIndex.SelectedIndex < 0)
+        this.comboBoxTypeIndex.SelectedIndex = 0;
       this.textBoxName.Focus();
       this.textBoxName.SelectAll();
     }

@@ -86,10 +86,9 @@ namespace DataBuilder
 		public MainForm(string fileName)
 			: this()
 		{
-			// A file with the script extension is loaded into the SQL window instead of being
-			// opened as a database. The comparison is ordinal and case-sensitive, so an upper-case
-			// extension goes down the database branch.
-			if (Path.GetExtension(fileName).CompareTo(sqlScriptFileExtention) == 0)
+			// A file with the script extension, in any case, is loaded into the SQL window instead
+			// of being opened as a database.
+			if (Path.GetExtension(fileName).ToLower().CompareTo(sqlScriptFileExtention) == 0)
 			{
 				sqlForm.LoadQueryFromFile(fileName);
 				ShowSQLWnd();
@@ -232,10 +231,11 @@ namespace DataBuilder
 				ClearDatabase();
 				return;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
 				// Any failure leaves the database closed or in an unknown state, so the whole
 				// session is reset rather than left half open.
+				MessageBox.Show(ex.Message, "Pack Database error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				ClearDatabase();
 				return;
 			}
@@ -341,8 +341,10 @@ namespace DataBuilder
 					database.Description = frm.Description;
 					this.PackDatabase(fileName, password, password, frm.PageSize, frm.LCID, frm.CaseSensitive,
 						frm.Description, false);
-					MessageBox.Show("Database properties was successfully changed", "DataBuilder",
-						MessageBoxButtons.OK, MessageBoxIcon.Information);
+					// A failed pack has reported itself and closed the database.
+					if (database != null)
+						MessageBox.Show("Database properties was successfully changed", "DataBuilder",
+							MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 			}
 			catch (VistaDBException ex)
@@ -454,8 +456,9 @@ namespace DataBuilder
 							return false;
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						MessageBox.Show(ex.Message, "Database open error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return false;
 					}
 				}
@@ -530,8 +533,9 @@ namespace DataBuilder
 			{
 				MessageBox.Show(ex.Message, "Delete records error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, "Delete records error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			finally
 			{

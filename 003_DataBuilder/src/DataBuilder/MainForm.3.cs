@@ -250,7 +250,7 @@ namespace DataBuilder
             {
                 database.Close();
                 
-                SQLScriptForm f = new SQLScriptForm(this.fileName,this.password,AccessMode);
+                using (SQLScriptForm f = new SQLScriptForm(this.fileName,this.password,AccessMode))
                   f.ShowDialog();                
             }
             finally
@@ -474,12 +474,17 @@ namespace DataBuilder
                 copySchemaFlag = true;
             }
             if (database == null)
+            {
+                copySchemaFlag = false;
                 return;
+            }
             
             if (alter)
             {
+                // With no table to copy or alter, no copy is left pending for a later alter.
                 if (mainTreeView.SelectedNode == null || mainTreeView.SelectedNode.Name.CompareTo(KeyTbl) != 0)
                 {
+                    copySchemaFlag = false;
                     return;
                 }
             }
@@ -525,7 +530,7 @@ namespace DataBuilder
                     {
                         sqlConnection.Close();
                         reopen = true;
-                        database = VistaDBEngine.Connections.OpenDDA().OpenDatabase(fileName, AccessMode, password);
+                        database = connection.OpenDatabase(fileName, AccessMode, password);
                     }
                 }
                 database.AddAssembly(assemblyName, asFileName, description);
@@ -634,7 +639,7 @@ namespace DataBuilder
                     {
                         sqlConnection.Close();
                         reopen = true;
-                        database = VistaDBEngine.Connections.OpenDDA().OpenDatabase(fileName, AccessMode, password);
+                        database = connection.OpenDatabase(fileName, AccessMode, password);
                     }
                 }
                 database.RegisterCLRProc(

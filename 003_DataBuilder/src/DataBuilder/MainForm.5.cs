@@ -214,8 +214,9 @@ namespace DataBuilder
                     item.SubItems.Add(relInfo.Description);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message);
             }
         }
 
@@ -723,6 +724,7 @@ namespace DataBuilder
             {
                 try
                 {
+                    selAccessItem = (int)value;
                     // An index outside the drop-down items is reported as an error and the button
                     // text is left unchanged.
                     if (selAccessItem >= 0 &&
@@ -856,7 +858,13 @@ namespace DataBuilder
                 // Load configuration
                 dbConfig.LoadConfigurationFromFile(configName);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                // A database without a configuration file beside it opens with none; a file that
+                // the user picked and that cannot be read is reported.
+                if (showOpenDialog)
+                    MessageBox.Show(ex.Message, "Open configuration error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         /// <summary>
@@ -890,8 +898,9 @@ namespace DataBuilder
                 // Save configuration
                 dbConfig.SaveConfigurationToFile(configName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Save configuration error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         #endregion

@@ -41,6 +41,7 @@ namespace DataBuilder
                     // Bytes that are not a valid image throw here, landing in the catch and
                     // showing the byte count instead.
                     Image image = Image.FromStream(ms, true);
+                    if (this.Image != null) this.Image.Dispose();
                     this.Image = image;
                     if (txtBox != null) txtBox.Visible = false;
                     this.Size = image.Size;
@@ -54,14 +55,16 @@ namespace DataBuilder
 
         private void ShowTextBox(string text)
         {
+            if (this.Image != null) this.Image.Dispose();
             this.Image = null;
             // The text box is built once and reused on later calls.
             if (txtBox == null)
             {
                 txtBox = new TextBox();
                 txtBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
-                txtBox.Left = this.Left;
-                txtBox.Top = this.Top;
+                // The text box is a child of the picture box, so it sits at the box's own corner.
+                txtBox.Left = 0;
+                txtBox.Top = 0;
                 txtBox.Width = 200;
                 txtBox.Height = 20;
                 this.Controls.Add(txtBox);

@@ -27,16 +27,15 @@ namespace DataBuilder
                 string fileName = args[0];
                 string fileType = Path.GetExtension(fileName);
                 
-                // CompareTo is case-sensitive, so ".VSQL3" falls through to the help check and the
-                // program exits without a form.
-                if (fileType.CompareTo(".vsql3") == 0)
+                // The extension is compared without case, so ".VSQL3" opens as a query file too.
+                if (fileType.ToLower().CompareTo(".vsql3") == 0)
                 {
                     // A query file starts its own message loop and returns, skipping the shared
                     // run below.
                     Application.Run(new MainForm(fileName));
                     return;
                 }
-                else if (fileType.CompareTo(".vdb3") == 0)
+                else if (fileType.ToLower().CompareTo(".vdb3") == 0)
                 {
                     mainForm = new MainForm(args[0]);
                 }

@@ -507,12 +507,12 @@ public class TableObjectsManagerForm : Form
         }
         catch (VistaDBException exp)
         {
-            // Only engine errors are reported, titled with the operation that was running. Any
-            // other exception reaches the empty catch below, without a message or refresh.
+            // Errors are reported, titled with the operation that was running, without a refresh.
             MessageBox.Show(exp.Message, curCommand, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
-        catch
+        catch (Exception exp)
         {
+            MessageBox.Show(exp.Message, curCommand, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
     }
 
@@ -637,8 +637,9 @@ public class TableObjectsManagerForm : Form
         {
             MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
-        catch
+        catch (Exception exp)
         {
+            MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
     }
 
@@ -688,16 +689,26 @@ public class TableObjectsManagerForm : Form
                                 {
                                     // The existing constraint is dropped under its listed name
                                     // first. It is then recreated from the dialog values, whose
-                                    // name may differ.
+                                    // name may differ; if they are refused, it is put back as it
+                                    // was.
                                     table.DropConstraint(name);
 
-                                    table.CreateConstraint(
-                                                               dlg.ConstrName, 
-                                                               dlg.ConstrExpression, 
-                                                               dlg.ConstrDescription, 
-                                                               dlg.AddIns, 
-                                                               dlg.AffUpd, 
-                                                               dlg.AffDef);
+                                    try
+                                    {
+                                        table.CreateConstraint(
+                                                                   dlg.ConstrName, 
+                                                                   dlg.ConstrExpression, 
+                                                                   dlg.ConstrDescription, 
+                                                                   dlg.AddIns, 
+                                                                   dlg.AffUpd, 
+                                                                   dlg.AffDef);
+                                    }
+                                    catch
+                                    {
+                                        var old = this.tblSchema.Constraints[name];
+                                        table.CreateConstraint(name, old.Expression, old.Description, old.AffectsInsertion, old.AffectsUpdate, old.AffectsDelete);
+                                        throw;
+                                    }
                                 }
                             }
                         }
@@ -730,6 +741,8 @@ public class TableObjectsManagerForm : Form
                             dlg.Unique = indexInfo.Unique;
                             dlg.VIndex = indexInfo.VIndex;
                             dlg.SetKeyExpression(indexInfo.KeyStructure);
+                            dlg.KeyExpression = indexInfo.KeyExpression;
+                            dlg.ForExpression = indexInfo.ForExpression;
 
                             if (dlg.ShowDialog() == DialogResult.Cancel)
                             {
@@ -739,9 +752,24 @@ public class TableObjectsManagerForm : Form
                             using (var table = this.db.OpenTable(this.tableName, exclusive, this.readOnly))
                             {
                                 // The index is dropped under its listed name, then recreated with
-                                // the dialog's name, key expression and flags.
+                                // the dialog's name, type, key expression and flags, as Add does;
+                                // if they are refused, it is put back as it was.
                                 table.DropIndex(name);
-                                table.CreateIndex(dlg.IndexName, dlg.KeyExpression, dlg.PK, dlg.Unique);
+                                try
+                                {
+                                    if (dlg.VIndex)
+                                        table.CreateVIndex(dlg.IndexName, dlg.KeyExpression, dlg.ForExpression, dlg.Unique);
+                                    else
+                                        table.CreateIndex(dlg.IndexName, dlg.KeyExpression, dlg.PK, dlg.Unique);
+                                }
+                                catch
+                                {
+                                    if (indexInfo.VIndex)
+                                        table.CreateVIndex(name, indexInfo.KeyExpression, indexInfo.ForExpression, indexInfo.Unique);
+                                    else
+                                        table.CreateIndex(name, indexInfo.KeyExpression, indexInfo.Primary, indexInfo.Unique);
+                                    throw;
+                                }
                             }
                         }
 
@@ -769,15 +797,24 @@ public class TableObjectsManagerForm : Form
                             using (var table = this.db.OpenTable(this.tableName, exclusive, this.readOnly))
                             {
                                 // The relationship is dropped under its listed name, then
-                                // recreated from the dialog values.
+                                // recreated from the dialog values; if they are refused, it is
+                                // put back as it was.
                                 table.DropForeignKey(name);
-                                table.CreateForeignKey(
-                                    dlg.RelName,
-                                    dlg.ForeignKey,
-                                    dlg.PrimaryTableName,
-                                    dlg.UpdateIntegrity,
-                                    dlg.DeleteIntegrity,
-                                    dlg.RelDesc);
+                                try
+                                {
+                                    table.CreateForeignKey(
+                                        dlg.RelName,
+                                        dlg.ForeignKey,
+                                        dlg.PrimaryTableName,
+                                        dlg.UpdateIntegrity,
+                                        dlg.DeleteIntegrity,
+                                        dlg.RelDesc);
+                                }
+                                catch
+                                {
+                                    table.CreateForeignKey(name, info.ForeignKey, info.PrimaryTable, info.UpdateIntegrity, info.DeleteIntegrity, info.Description);
+                                    throw;
+                                }
                             }
                         }
 

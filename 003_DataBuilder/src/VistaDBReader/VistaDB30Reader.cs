@@ -67,7 +67,7 @@ namespace VistaDBReader
 			}
 			catch(Exception )
 			{
-
+				throw;
 			}
 			return null;
 		}
@@ -103,7 +103,7 @@ namespace VistaDBReader
 			}
 			catch(Exception )
 			{
-
+				throw;
 			}
 			return null;
 		}

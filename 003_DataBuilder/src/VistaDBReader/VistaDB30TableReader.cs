@@ -31,7 +31,7 @@ namespace VistaDBReader
 			}
 			catch(Exception )
 			{
-
+				throw;
 			}
 		}
 		/// <summary>
