@@ -476,29 +476,31 @@ namespace DataBuilder
 		{
 			try
 			{
-				CreateDBForm f = new CreateDBForm();
-				if (f.ShowDialog() != DialogResult.OK)
-					return;
-				ClearDatabase();
-				// Any existing file at the chosen path is deleted without a further prompt before
-				// the new database is created.
-				if (File.Exists(f.FileName))
-					File.Delete(f.FileName);
-				string fullPath = Path.GetFullPath(f.FileName);
-				string password = f.Password;
-				// Creation is exclusive only when the current access mode is ExclusiveReadWrite.
-				bool exclusive = AccessMode == VistaDBDatabaseOpenMode.ExclusiveReadWrite;
-				database = connection.CreateDatabase(fullPath, exclusive, password,
-					f.PageSize, f.LCID, f.CaseSensitive);
-				database.Description = f.Description;
-				// The engine's name for the database is stored as the file name, so later reopens
-				// use the same path.
-				this.fileName = database.Name;
-				this.password = password;
-				OnDatabaseManipulation(true, ReadOnly);
-				FillTreeView();
-				Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
-				UpdateLastPathsArray(fileName, true);
+				using (CreateDBForm f = new CreateDBForm())
+				{
+					if (f.ShowDialog() != DialogResult.OK)
+						return;
+					ClearDatabase();
+					// Any existing file at the chosen path is deleted without a further prompt before
+					// the new database is created.
+					if (File.Exists(f.FileName))
+						File.Delete(f.FileName);
+					string fullPath = Path.GetFullPath(f.FileName);
+					string password = f.Password;
+					// Creation is exclusive only when the current access mode is ExclusiveReadWrite.
+					bool exclusive = AccessMode == VistaDBDatabaseOpenMode.ExclusiveReadWrite;
+					database = connection.CreateDatabase(fullPath, exclusive, password,
+						f.PageSize, f.LCID, f.CaseSensitive);
+					database.Description = f.Description;
+					// The engine's name for the database is stored as the file name, so later reopens
+					// use the same path.
+					this.fileName = database.Name;
+					this.password = password;
+					OnDatabaseManipulation(true, ReadOnly);
+					FillTreeView();
+					Directory.SetCurrentDirectory(Path.GetDirectoryName(fileName));
+					UpdateLastPathsArray(fileName, true);
+				}
 			}
 			catch (Exception ex)
 			{

@@ -287,8 +287,9 @@ namespace DataBuilder
             {
                 MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
 
@@ -435,8 +436,9 @@ namespace DataBuilder
             {
                 MessageBox.Show(e.Message, "Alter table Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message, "Alter table Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             finally
             {
@@ -1013,8 +1015,9 @@ namespace DataBuilder
                     GetViewsInformation();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
 

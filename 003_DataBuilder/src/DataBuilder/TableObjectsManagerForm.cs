@@ -826,8 +826,9 @@ public class TableObjectsManagerForm : Form
         {
             MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
-        catch
+        catch (Exception exp)
         {
+            MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
         finally
         {
