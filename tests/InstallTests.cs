@@ -33,11 +33,13 @@ namespace Tests
 			string engine = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 			Assert.Equal(0, InstalledState.Program.Main(new[] { engine }));
 			Assembly installer = Assembly.LoadFrom(Path.Combine(engine, "InstallDesigner.exe"));
+			using (RegistryKey paths = Registry.CurrentUser.OpenSubKey(@"Software\Vista Software\VistaDB3\Assemblies", true))
+				paths.DeleteValue("CF20EnginePath");
 			Run(installer);
 			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Provider))
 			{
 				Assert.Equal("VistaDB.NET20", key.GetValue("InvariantName"));
-				Assert.EndsWith("VistaDB.Designer.VS2005.dll", (string)key.GetValue("CodeBase"));
+				Assert.Equal(engine + @"\VistaDB.Designer.VS2005.dll", key.GetValue("CodeBase"));
 				Assert.Equal("VistaDB.VistaDBDataConnectionSupport", key.OpenSubKey(@"SupportedObjects\DataConnectionSupport").GetValue(null));
 			}
 			Assert.NotNull(Registry.LocalMachine.OpenSubKey(Source + @"\SupportingProviders\{3595fb66-6b40-4b88-9f97-71a252ddf2da}"));

@@ -72,16 +72,16 @@ namespace InstallDesigner
                 using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(regPath))
                 {
                     providerPath = (string)rk.GetValue(ProviderPathKey);
-                    // An empty or missing value throws here; the outer catch then leaves this and
-                    // later paths null, so each path must end in a backslash before file names are
-                    // appended to it.
+                    // An empty or missing engine path throws here; the outer catch then leaves this
+                    // and later paths null, so each path must end in a backslash before file names
+                    // are appended to it. A missing compact or designer path stays null on its own.
                     if (providerPath[providerPath.Length - 1] != '\\')
                         providerPath += '\\';
                     compactProviderPath = (string)rk.GetValue(CompactProviderPathKey);
-                    if (compactProviderPath[compactProviderPath.Length - 1] != '\\')
+                    if (!string.IsNullOrEmpty(compactProviderPath) && compactProviderPath[compactProviderPath.Length - 1] != '\\')
                         compactProviderPath += '\\';
                     designerPath = (string)rk.GetValue(DesignerPathKey);
-                    if (designerPath[designerPath.Length - 1] != '\\')
+                    if (!string.IsNullOrEmpty(designerPath) && designerPath[designerPath.Length - 1] != '\\')
                         designerPath += '\\';
                 }
             }
@@ -175,7 +175,8 @@ namespace InstallDesigner
 			{
 				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\.NETCompactFramework\v2.0.0.0\{0}\AssemblyFoldersEx", CompactFrameworks[i]), true))
 				{
-					if (rk != null)
+					// Without a compact engine path there is no compact folder to register.
+					if (rk != null && compactProviderPath != null)
 					{
 						using (RegistryKey rk2 = rk.CreateSubKey("VistaDB", RegistryKeyPermissionCheck.ReadWriteSubTree))
 						{
@@ -258,15 +259,15 @@ namespace InstallDesigner
 			{
 				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\{0}\{1}\DataProviders", keyname, RegRoot), true))
 				{
-					// Missing parent keys are skipped.
+					// Missing parent keys and entries are skipped.
 					if (rk != null)
-						rk.DeleteSubKeyTree(provider.ToString("B"));
+						rk.DeleteSubKeyTree(provider.ToString("B"), false);
 				}
 
 				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\{0}\{1}\DataSources", keyname, RegRoot), true))
 				{
 					if (rk != null)
-						rk.DeleteSubKeyTree(source.ToString("B"));
+						rk.DeleteSubKeyTree(source.ToString("B"), false);
 				}
 
 				for (int i = 0; i < CompactFrameworks.Length; i++)
@@ -274,13 +275,13 @@ namespace InstallDesigner
 					using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\.NETCompactFramework\v2.0.0.0\{0}\DataProviders", CompactFrameworks[i]), true))
 					{
 						if (rk != null)
-							rk.DeleteSubKeyTree(StandardDataProviderGuid.ToString("B"));
+							rk.DeleteSubKeyTree(StandardDataProviderGuid.ToString("B"), false);
 					}
 				}
 				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx", true))
 				{
 					if (rk != null)
-						rk.DeleteSubKeyTree("VistaDB 3.0 Provider");
+						rk.DeleteSubKeyTree("VistaDB 3.0 Provider", false);
 				}
 
 				for (int i = 0; i < CompactFrameworks.Length; i++)
@@ -288,7 +289,7 @@ namespace InstallDesigner
 					using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(string.Format(@"Software\Microsoft\.NETCompactFramework\v2.0.0.0\{0}\AssemblyFoldersEx", CompactFrameworks[i]), true))
 					{
 						if (rk != null)
-							rk.DeleteSubKeyTree("VistaDB");
+							rk.DeleteSubKeyTree("VistaDB", false);
 					}
 				}
 			}
