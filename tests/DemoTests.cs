@@ -49,6 +49,8 @@ namespace Tests
 		[Fact]
 		public void ProviderActionsShowTheirRowsInTheGrid()
 		{
+			Field<ListBox>("actionsProvider").SelectedIndex = 2;
+			Assert.StartsWith("Vista Exception", Dialogs.Closing(() => Field<Button>("btnExecute").PerformClick()));
 			Execute(0, 0);
 			Assert.True(File.Exists("VistaDBQueryDemo.vdb3"));
 			Execute(0, 1);

@@ -427,7 +427,19 @@ namespace VistaDBDemo
 				// Tab order: 0 is the provider page, 1 is the DDA page. This handler also runs on
 				// a double-click in either list.
 				case 0:
-					ExecuteActionsProvider();
+					// A failed provider action is reported as the DDA actions report theirs.
+					try
+					{
+						ExecuteActionsProvider();
+					}
+					catch(VistaDBException ex)
+					{
+						MessageBox.Show(VdbException + ex.Message);
+					}
+					catch(Exception ex)
+					{
+						MessageBox.Show(NetException + ex.Message);
+					}
 					break;
 				case 1:
 					ExecuteActionsDDA();
@@ -494,14 +506,20 @@ namespace VistaDBDemo
 			// The old rows are cleared first, so the grid shows only this query's result.
 			dataSet1.Clear();
 			connection.Open();
-			// Fills "Table1", the DataMember bound to dataGrid1. Under another name the grid would
-			// not show the result.
-			da.Fill(dataSet1, "Table1");
-			// Unbound and bound again: Mono's grid makes its rows only on binding or on a row
-			// change, and the first fill, which also adds the columns, raises neither.
-			dataGrid1.SetDataBinding(null, "");
-			dataGrid1.SetDataBinding(dataSet1, "Table1");
-			connection.Close();
+			try
+			{
+				// Fills "Table1", the DataMember bound to dataGrid1. Under another name the grid
+				// would not show the result.
+				da.Fill(dataSet1, "Table1");
+				// Unbound and bound again: Mono's grid makes its rows only on binding or on a row
+				// change, and the first fill, which also adds the columns, raises neither.
+				dataGrid1.SetDataBinding(null, "");
+				dataGrid1.SetDataBinding(dataSet1, "Table1");
+			}
+			finally
+			{
+				connection.Close();
+			}
 		}
 		
 		private void CreateNewDatabase()
@@ -523,9 +541,15 @@ namespace VistaDBDemo
 				"Count BigInt," + 
 				"Present Bit)";
 			StartTimer("Creating database...");
-			command.ExecuteNonQuery();
-			// close sessions
-			connection.Close();
+			try
+			{
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				// close sessions
+				connection.Close();
+			}
 			
 			EndTimer();
 		}
@@ -551,24 +575,28 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement with parameters
-			for (int i = 0; i < 1000; i++)
+			try
 			{
-				// assign parameters
-				command.Parameters["@Name"].Value = "SuperComp" + generator.Next(100).ToString();
-				command.Parameters["@Manufactured"].Value = DateTime.Now;
-				// Prices fall in [0, 1000), so about a fifth of rows are under 200 for SelectRows
-				// and DeleteRows. Names run from SuperComp0 to SuperComp99 and counts from 0 to
-				// 99.
-				command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
-				command.Parameters["@Count"].Value = (long)generator.Next(100);
-				command.Parameters["@Present"].Value = (bool)true;
-				command.ExecuteNonQuery();
+				// execute statement with parameters
+				for (int i = 0; i < 1000; i++)
+				{
+					// assign parameters
+					command.Parameters["@Name"].Value = "SuperComp" + generator.Next(100).ToString();
+					command.Parameters["@Manufactured"].Value = DateTime.Now;
+					// Prices fall in [0, 1000), so about a fifth of rows are under 200 for SelectRows
+					// and DeleteRows. Names run from SuperComp0 to SuperComp99 and counts from 0 to
+					// 99.
+					command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
+					command.Parameters["@Count"].Value = (long)generator.Next(100);
+					command.Parameters["@Present"].Value = (bool)true;
+					command.ExecuteNonQuery();
+				}
 			}
-
-			// close session
-			connection.Close();			
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 			
 			// fill dataset to display it
 			DisplayProvider("select * from computers");
@@ -599,11 +627,16 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement
-			command.ExecuteNonQuery();
-			// close session
-			connection.Close();			
+			try
+			{
+				// execute statement
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 
 			// fill dataset to display it
 			DisplayProvider("select * from computers where price < 200");
@@ -621,11 +654,16 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement
-			command.ExecuteNonQuery();
-			// close session
-			connection.Close();			
+			try
+			{
+				// execute statement
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 
 			// fill dataset to display it
 			DisplayProvider("select * from computers");
@@ -643,11 +681,16 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement
-			command.ExecuteNonQuery();
-			// close session
-			connection.Close();			
+			try
+			{
+				// execute statement
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 
 			// fill dataset to display it
 			DisplayProvider("select * from view1");
@@ -676,21 +719,25 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement with parameters
-			for (int i = 0; i < 1000; i++)
+			try
 			{
-				// assign parameters
-				command.Parameters["@Name"].Value = "SuperComp" + generator.Next(100).ToString();
-				command.Parameters["@Manufactured"].Value = DateTime.Now;
-				command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
-				command.Parameters["@Count"].Value = (long)generator.Next(100);
-				command.Parameters["@Present"].Value = (bool)true;
-				command.ExecuteNonQuery();
+				// execute statement with parameters
+				for (int i = 0; i < 1000; i++)
+				{
+					// assign parameters
+					command.Parameters["@Name"].Value = "SuperComp" + generator.Next(100).ToString();
+					command.Parameters["@Manufactured"].Value = DateTime.Now;
+					command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
+					command.Parameters["@Count"].Value = (long)generator.Next(100);
+					command.Parameters["@Present"].Value = (bool)true;
+					command.ExecuteNonQuery();
+				}
 			}
-
-			// close session
-			connection.Close();			
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 			
 			// fill dataset to display it
 			DisplayProvider("select * from view1");
@@ -708,11 +755,16 @@ namespace VistaDBDemo
 
 			// open session
 			connection.Open();
-
-			// execute statement
-			command.ExecuteNonQuery();
-			// close session
-			connection.Close();			
+			try
+			{
+				// execute statement
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				// close session
+				connection.Close();
+			}
 
 			// fill dataset to display it
 			DisplayProvider("select * from view1");
