@@ -274,6 +274,7 @@ namespace DataBuilder
 			}
 			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, "Database packing error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				ClearDatabase();
 			}
 		}
@@ -353,6 +354,7 @@ namespace DataBuilder
 			}
 			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, "DataBuilder", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				ClearDatabase();
 			}
 		}
