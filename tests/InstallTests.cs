@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
 using Microsoft.Win32;
@@ -15,8 +17,27 @@ namespace Tests
 		const string Source = @"Software\Microsoft\VisualStudio\8.0\DataSources\{2c90f4e1-dc58-479d-9ae6-2ccf76ffab83}";
 		const string Folders = @"Software\Microsoft\.NETFramework\v2.0.50727\AssemblyFoldersEx\VistaDB 3.0 Provider";
 
-		public InstallTests() { Environment.SetEnvironmentVariable("WinDir", windows); }
-		public void Dispose() { Directory.Delete(windows, true); }
+		const string Vendor = @"Software\Vista Software", Paths = Vendor + @"\VistaDB3\Assemblies";
+		/// <summary>The user's own engine folders, given back when the test is over; null when there were none.</summary>
+		readonly Dictionary<string, object> found;
+		readonly bool vendorFound = Registry.CurrentUser.OpenSubKey(Vendor) != null;
+
+		public InstallTests()
+		{
+			Environment.SetEnvironmentVariable("WinDir", windows);
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Paths))
+				found = key == null ? null : key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(windows, true);
+			Registry.CurrentUser.DeleteSubKeyTree(vendorFound ? Paths : Vendor, false);
+			if (found != null)
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Paths))
+					foreach (KeyValuePair<string, object> value in found)
+						key.SetValue(value.Key, value.Value);
+		}
 
 		static void Run(Assembly program, params string[] args) { program.EntryPoint.Invoke(null, new object[] { args }); }
 
@@ -33,7 +54,7 @@ namespace Tests
 			string engine = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 			Assert.Equal(0, InstalledState.Program.Main(new[] { engine }));
 			Assembly installer = Assembly.LoadFrom(Path.Combine(engine, "InstallDesigner.exe"));
-			using (RegistryKey paths = Registry.CurrentUser.OpenSubKey(@"Software\Vista Software\VistaDB3\Assemblies", true))
+			using (RegistryKey paths = Registry.CurrentUser.OpenSubKey(Paths, true))
 				paths.DeleteValue("CF20EnginePath");
 			Run(installer);
 			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Provider))
