@@ -225,12 +225,6 @@ namespace DataBuilder
 				password = newPwd;
 				databasePropertyForm.UpdateInfo();
 			}
-			catch (VistaDBException ex)
-			{
-				MessageBox.Show(ex.Message, "Pack Database error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				ClearDatabase();
-				return;
-			}
 			catch (Exception ex)
 			{
 				// Any failure leaves the database closed or in an unknown state, so the whole
@@ -266,11 +260,6 @@ namespace DataBuilder
 					this.PackDatabase(fileName, password, frm.NewPwd, database.PageSize, database.Culture.LCID,
 						database.CaseSensitive, database.Description, false);
 				}
-			}
-			catch (VistaDBException ex)
-			{
-				MessageBox.Show(ex.Message, "Database packing error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				ClearDatabase();
 			}
 			catch (Exception ex)
 			{
@@ -532,10 +521,6 @@ namespace DataBuilder
 				{
 					t.Delete();
 				}
-			}
-			catch (VistaDBException ex)
-			{
-				MessageBox.Show(ex.Message, "Delete records error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			catch (Exception ex)
 			{

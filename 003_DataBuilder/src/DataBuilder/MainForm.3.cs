@@ -283,10 +283,6 @@ namespace DataBuilder
                 database.AlterTable(currentTableSchema.Name, currentTableSchema);
                 this.mainTreeView.SelectedNode.Remove();
             }
-            catch (VistaDBException ex)
-            {
-                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
-            }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -431,10 +427,6 @@ namespace DataBuilder
                     database.AlterTable(oldTable, tblSchema);
                 }
                 return true;
-            }
-            catch (VistaDBException e)
-            {
-                MessageBox.Show(e.Message, "Alter table Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             catch (Exception e)
             {

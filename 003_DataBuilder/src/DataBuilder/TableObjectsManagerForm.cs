@@ -505,13 +505,9 @@ public class TableObjectsManagerForm : Form
             this.FillMainListView(false, true);
             this.parent.UpdateCurrentNode();
         }
-        catch (VistaDBException exp)
-        {
-            // Errors are reported, titled with the operation that was running, without a refresh.
-            MessageBox.Show(exp.Message, curCommand, MessageBoxButtons.OK, MessageBoxIcon.Stop);
-        }
         catch (Exception exp)
         {
+            // Errors are reported, titled with the operation that was running, without a refresh.
             MessageBox.Show(exp.Message, curCommand, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
     }
@@ -632,10 +628,6 @@ public class TableObjectsManagerForm : Form
             this.buttonMod.Enabled = false;
             this.buttonDel.Enabled = false;
             this.parent.UpdateCurrentNode();
-        }
-        catch (VistaDBException exp)
-        {
-            MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
         catch (Exception exp)
         {
@@ -821,10 +813,6 @@ public class TableObjectsManagerForm : Form
                         break;
                 }
             }
-        }
-        catch (VistaDBException exp)
-        {
-            MessageBox.Show(exp.Message, message, MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
         catch (Exception exp)
         {
