@@ -1034,6 +1034,8 @@ namespace DataBuilder
 				// the new mode with the kept password.
 				database = connection.OpenDatabase(fileName, AccessMode, password);
 				this.UpdateAccessModeComboBox();
+				this.Text = Path.GetFileName(fileName) + " - VistaDB DataBuilder 3.0";
+				this.database.SetEventHandler(eventHandler);
 				OnDatabaseManipulation(true, ReadOnly);
 			}
 			catch (VistaDBException ex)
@@ -1044,6 +1046,8 @@ namespace DataBuilder
 					// Falls back to the previous mode and selection; if that also fails, the
 					// session is fully reset.
 					database = connection.OpenDatabase(fileName, oldMode, password);
+					this.Text = Path.GetFileName(fileName) + " - VistaDB DataBuilder 3.0";
+					this.database.SetEventHandler(eventHandler);
 					OnDatabaseManipulation(true, ReadOnly);
 					selAccessItem = prevSel;
 					this.AccessMode = oldMode;
