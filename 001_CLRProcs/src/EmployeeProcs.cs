@@ -21,7 +21,7 @@ namespace CLRProcs
         {
             VistaDBConnection connection = new VistaDBConnection("Context Connection=true");
             VistaDBCommand cmd = new VistaDBCommand("SELECT * FROM Employees WHERE Country = @Country", connection);
-            cmd.Parameters.Add("@Country", (String) country.Value);
+            cmd.Parameters.Add("@Country", country.Value);
             connection.Open();
             // The connection stays open because the reader is the returned sequence. Closing it
             // here would leave nothing to read.
