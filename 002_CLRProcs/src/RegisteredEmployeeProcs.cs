@@ -8,8 +8,7 @@ namespace CLRProcs
 	public class RegisteredEmployeeProcs
 	{
 		/// <summary>
-		/// GetRegisteredEmployees repeats this file name in its connection string, so both must
-		/// change together.
+		/// The sample database that CreateNewDatabase makes and GetRegisteredEmployees reads.
 		/// </summary>
 		private const string DatabaseName = "CLRProcsSample.vdb3";
 
@@ -22,7 +21,7 @@ namespace CLRProcs
 		public static System.Collections.IEnumerator GetRegisteredEmployees()
 		{   
 			// Access using the local connection string
-			VistaDBConnection conn = new VistaDBConnection("Data Source=CLRProcsSample.vdb3");
+			VistaDBConnection conn = new VistaDBConnection("Data Source=" + DatabaseName);
 			VistaDBCommand cmd = new VistaDBCommand("SELECT * FROM RegisteredEmployees",conn);
 
 			conn.Open();
@@ -52,11 +51,10 @@ namespace CLRProcs
 		/// </summary>
 		public static void CreateNewDatabase()
 		{
-			string new_db = DatabaseName;
 			VistaDBConnection conn = new VistaDBConnection();
  
 			VistaDBCommand createCmd = new VistaDBCommand(
-				"CREATE DATABASE " + new_db + 
+				"CREATE DATABASE " + DatabaseName + 
 				";CREATE TABLE RegisteredEmployees(EmployeeID Int)" +
 				";INSERT RegisteredEmployees VALUES (2)" +
 				";INSERT RegisteredEmployees VALUES (3)" +
