@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The procedures of CLRProcs and 002_CLRProcs, hosted as the engine hosts them: registered in a database and called from its SQL.</summary>
+	/// <summary>The procedures of CLRProcs, hosted as the engine hosts them: registered in a database and called from its SQL.</summary>
 	[Collection("Windows")]
 	public class ProcedureTests : IDisposable
 	{
