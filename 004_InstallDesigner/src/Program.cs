@@ -188,7 +188,7 @@ namespace InstallDesigner
 
             // Two passes, one per entry in Frameworks; each machine.config is handled on its own
             // so a missing 64-bit folder does not stop the 32-bit update.
-            for (int j = 0; j < 2; j++)
+            for (int j = 0; j < Frameworks.Length; j++)
             {
                 try
                 {
@@ -295,12 +295,12 @@ namespace InstallDesigner
 			}
             catch { }
 
-            for (int j = 0; j < 2; j++)
+            for (int j = 0; j < Frameworks.Length; j++)
             {
                 try
                 {
                     string configFile = Environment.ExpandEnvironmentVariables(string.Format(@"%WinDir%\Microsoft.NET\{0}\v2.0.50727\CONFIG\machine.config",
-                        j == 0 ? "Framework" : "Framework64"));
+                        Frameworks[j]));
 
                     XmlDocument doc = new XmlDocument();
                     doc.PreserveWhitespace = true;
