@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>004 run as its users run it, on the installed state that the stand-in makes: plain, then with /u.</summary>
+	/// <summary>InstallDesigner run as its users run it, on the installed state that the stand-in makes: plain, then with /u.</summary>
 	public class InstallTests : IDisposable
 	{
 		readonly string windows = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "windir" + Guid.NewGuid().ToString("N"))).FullName;

@@ -1,4 +1,4 @@
-// Stand-in for the installed state that 004_InstallDesigner expects a Windows machine to hold:
+// Stand-in for the installed state that InstallDesigner expects a Windows machine to hold:
 // the engine installer's folder values in the current user's registry, the design tool's
 // DataProviders and DataSources keys, and a machine.config for each framework under %WinDir%.
 using System;
