@@ -837,19 +837,19 @@ namespace VistaDBDemo
 			{
 				// This is the same 1250 as the CODE PAGE in the SQL CREATE TABLE. It is passed as
 				// the last argument of every character column.
-				const int maxLen = 1250;	
+				const int codePage = 1250;	
 				using ( IVistaDBDatabase database = DDA.CreateDatabase(databaseName, true,
 					   null, 1, System.Globalization.CultureInfo.CurrentCulture.LCID, false))
 				{
 					// describe the customer table schema
 					IVistaDBTableSchema tableSchema = database.NewTable(customerTableName);
 					tableSchema.AddColumn("ID_Customer", VistaDBType.BigInt);
-					tableSchema.AddColumn("First_Name", VistaDBType.NChar, 20, maxLen);
-					tableSchema.AddColumn("Last_Name", VistaDBType.NChar, 20, maxLen);
+					tableSchema.AddColumn("First_Name", VistaDBType.NChar, 20, codePage);
+					tableSchema.AddColumn("Last_Name", VistaDBType.NChar, 20, codePage);
 					tableSchema.AddColumn("Age", VistaDBType.BigInt);
-					tableSchema.AddColumn("State", VistaDBType.NChar, 2, maxLen);
-					tableSchema.AddColumn("Zip", VistaDBType.NChar, 10, maxLen);
-					tableSchema.AddColumn("Description", VistaDBType.NText, 300, maxLen);
+					tableSchema.AddColumn("State", VistaDBType.NChar, 2, codePage);
+					tableSchema.AddColumn("Zip", VistaDBType.NChar, 10, codePage);
+					tableSchema.AddColumn("Description", VistaDBType.NText, 300, codePage);
 					tableSchema.AddColumn("Input_Date", VistaDBType.DateTime);
 					tableSchema.AddColumn("Data", VistaDBType.Image);
 					// ID_Customer is an identity, so inserts never set it and AddRecordsDDA reads
@@ -863,7 +863,7 @@ namespace VistaDBDemo
 					IVistaDBTableSchema tableSchema2 = database.NewTable(ordersTableName);
 					tableSchema2.AddColumn("ID_Orders", VistaDBType.BigInt);
 					tableSchema2.AddColumn("ID_Customer", VistaDBType.BigInt);
-					tableSchema2.AddColumn("Name", VistaDBType.NChar, 20, maxLen);
+					tableSchema2.AddColumn("Name", VistaDBType.NChar, 20, codePage);
 					tableSchema2.AddColumn("Quantity", VistaDBType.BigInt);
 					tableSchema2.DefineIdentity("ID_Orders", "1", "1");
 					// This index is the one DisplayDataDDA makes active before scoping orders by
