@@ -588,7 +588,7 @@ namespace VistaDBDemo
 					// 99.
 					command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
 					command.Parameters["@Count"].Value = (long)generator.Next(100);
-					command.Parameters["@Present"].Value = (bool)true;
+					command.Parameters["@Present"].Value = true;
 					command.ExecuteNonQuery();
 				}
 			}
@@ -729,7 +729,7 @@ namespace VistaDBDemo
 					command.Parameters["@Manufactured"].Value = DateTime.Now;
 					command.Parameters["@Price"].Value = (decimal)(1000 * generator.NextDouble());
 					command.Parameters["@Count"].Value = (long)generator.Next(100);
-					command.Parameters["@Present"].Value = (bool)true;
+					command.Parameters["@Present"].Value = true;
 					command.ExecuteNonQuery();
 				}
 			}
