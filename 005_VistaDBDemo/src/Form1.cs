@@ -1280,7 +1280,7 @@ namespace VistaDBDemo
 				
 					// The key links Orders.ID_Customer to Customer. Rows from AddRecordsDDA hold
 					// IDs taken from Customer rows.
-					ordersTable.CreateForeignKey("Relationship_To_Customer", "ID_Customer", "Customer", VistaDBReferentialIntegrity.None, VistaDBReferentialIntegrity.None, "Relationship to table Customer");
+					ordersTable.CreateForeignKey("Relationship_To_Customer", "ID_Customer", customerTableName, VistaDBReferentialIntegrity.None, VistaDBReferentialIntegrity.None, "Relationship to table Customer");
 				}
 				finally
 				{
@@ -1320,10 +1320,9 @@ namespace VistaDBDemo
 					// start timer
 					StartTimer("XML data/schema export...");
 			
-					// These table names must match customerTableName and ordersTableName, and
 					// Import lists the same two tables.
-					database.AddToXmlTransferList("Customer");
-					database.AddToXmlTransferList("Orders");
+					database.AddToXmlTransferList(customerTableName);
+					database.AddToXmlTransferList(ordersTableName);
 					database.ExportXml(xmlFile, VistaDBXmlWriteMode.WriteSchema);
 				}
 				finally
@@ -1372,8 +1371,8 @@ namespace VistaDBDemo
 					// start timer
 					StartTimer("Importing XML data...");
 			
-					database.AddToXmlTransferList("Customer");
-					database.AddToXmlTransferList("Orders");
+					database.AddToXmlTransferList(customerTableName);
+					database.AddToXmlTransferList(ordersTableName);
 					// The schema in the file is ignored, so the import relies on the Customer and
 					// Orders tables that CreateNewDatabaseDDA just created.
 					database.ImportXml(xmlFile, VistaDBXmlReadMode.IgnoreSchema, false);
