@@ -28,14 +28,14 @@ namespace DataBuilder
                 string fileType = Path.GetExtension(fileName);
                 
                 // The extension is compared without case, so ".VSQL3" opens as a query file too.
-                if (fileType.ToLower().CompareTo(".vsql3") == 0)
+                if (fileType.ToLower().CompareTo(MainForm.sqlScriptFileExtention) == 0)
                 {
                     // A query file starts its own message loop and returns, skipping the shared
                     // run below.
                     Application.Run(new MainForm(fileName));
                     return;
                 }
-                else if (fileType.ToLower().CompareTo(".vdb3") == 0)
+                else if (fileType.ToLower().CompareTo(MainForm.databaseFileExtention) == 0)
                 {
                     mainForm = new MainForm(args[0]);
                 }
