@@ -119,7 +119,7 @@ namespace Tests
 				Assert.Contains("syntax error", messages.Text);
 				text.Text = "SELECT COUNT(*) FROM Orders";
 				Answer.Files.Enqueue(query);
-				b.Click("saveQueryToolStripMenuItem1");
+				b.Click("saveQueryToolStripMenuItem");
 				b.Click("newQueryToolStripMenuItem");
 				Assert.Equal("", text.Text);
 				Answer.Files.Enqueue(query);

@@ -806,7 +806,7 @@ namespace DataBuilder
 		public void ShowSQLWnd()
 		{
 			ClearRightPanel();
-			saveQueryToolStripMenuItem1.Enabled = true;
+			saveQueryToolStripMenuItem.Enabled = true;
 			if (database != null)
 			{
 				// The main database is closed so the SQL form can open the file with the same
@@ -994,7 +994,7 @@ namespace DataBuilder
 
 		#region ToolStip events
 
-		private void toolStripButton1_Click(object sender, System.EventArgs e)
+		private void toolStripNewDatabase_Click(object sender, System.EventArgs e)
 		{
 			CreateDatabase();
 		}
@@ -1004,7 +1004,7 @@ namespace DataBuilder
 			OpenDatabase(true);
 		}
 
-		private void toolStripButton3_Click(object sender, System.EventArgs e)
+		private void toolStripClose_Click(object sender, System.EventArgs e)
 		{
 			ClearDatabase();
 		}
@@ -1068,7 +1068,7 @@ namespace DataBuilder
 		}
 		#endregion
 
-		private void toolStripMenuItem7_Click(object sender, EventArgs e)
+		private void cmDropTbl_Click(object sender, EventArgs e)
 		{
 			if (DropTable())
 				currentNode.Remove();
@@ -1122,7 +1122,7 @@ namespace DataBuilder
 
 		#region Save and open database configuration
 
-		private void toolStripButton4_Click(object sender, EventArgs e)
+		private void toolStripSave_Click(object sender, EventArgs e)
 		{
 			SaveDBConfiguration(false);
 		}

@@ -73,7 +73,7 @@ namespace DataBuilder {
             this.xMLImportAndExportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator11 = new System.Windows.Forms.ToolStripSeparator();
             this.saveConfigurationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.saveQueryToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.saveQueryToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveConfigurationAsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator12 = new System.Windows.Forms.ToolStripSeparator();
             this.closeDBtoolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -102,9 +102,9 @@ namespace DataBuilder {
             this.deleteFKToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.viewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.createNewVIewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
-            this.deleteNewViewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripSeparator6 = new System.Windows.Forms.ToolStripSeparator();
+            this.dropViewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator7 = new System.Windows.Forms.ToolStripSeparator();
             this.alterViewToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.cLRProceduresToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.createNewAssemblyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -120,7 +120,7 @@ namespace DataBuilder {
             this.toolStripSeparator17 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripMain = new System.Windows.Forms.ToolStrip();
             this.toolStripSeparator15 = new System.Windows.Forms.ToolStripSeparator();
-            this.toolStripButton1 = new System.Windows.Forms.ToolStripButton();
+            this.toolStripNewDatabase = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripSplitButtonOpen = new System.Windows.Forms.ToolStripSplitButton();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
@@ -153,7 +153,7 @@ namespace DataBuilder {
             this.contextMenuColProp = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.setIdentityToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.setDefaultValueToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.DropIdentToolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.dropIdentityToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.dropDefaultValueToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator4 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripSeparator5 = new System.Windows.Forms.ToolStripSeparator();
@@ -295,7 +295,7 @@ namespace DataBuilder {
             this.cmDropTbl.Size = new System.Drawing.Size(181, 22);
             this.cmDropTbl.Text = "Drop Table";
             this.cmDropTbl.Visible = false;
-            this.cmDropTbl.Click += new System.EventHandler(toolStripMenuItem7_Click);
+            this.cmDropTbl.Click += new System.EventHandler(cmDropTbl_Click);
             // 
             // cmSep2
             // 
@@ -343,7 +343,7 @@ namespace DataBuilder {
             this.cmCreateIdx.Size = new System.Drawing.Size(181, 22);
             this.cmCreateIdx.Text = "Create Index";
             this.cmCreateIdx.Visible = false;
-            this.cmCreateIdx.Click += new System.EventHandler(toolStripMenuItem8_Click);
+            this.cmCreateIdx.Click += new System.EventHandler(cmCreateIdx_Click);
             // 
             // cmAlterIdx
             // 
@@ -377,7 +377,7 @@ namespace DataBuilder {
             this.cmCreateConstr.Size = new System.Drawing.Size(181, 22);
             this.cmCreateConstr.Text = "Create Constraint";
             this.cmCreateConstr.Visible = false;
-            this.cmCreateConstr.Click += new System.EventHandler(toolStripMenuItem11_Click);
+            this.cmCreateConstr.Click += new System.EventHandler(cmCreateConstr_Click);
             // 
             // cmAlterConstr
             // 
@@ -619,7 +619,7 @@ namespace DataBuilder {
                         this.xMLImportAndExportToolStripMenuItem,
                         this.toolStripSeparator11,
                         this.saveConfigurationToolStripMenuItem,
-                        this.saveQueryToolStripMenuItem1,
+                        this.saveQueryToolStripMenuItem,
                         this.saveConfigurationAsToolStripMenuItem,
                         this.toolStripSeparator12,
                         this.closeDBtoolStripMenuItem,
@@ -642,7 +642,7 @@ namespace DataBuilder {
             this.newQueryToolStripMenuItem.Name = "newQueryToolStripMenuItem";
             this.newQueryToolStripMenuItem.Size = new System.Drawing.Size(228, 22);
             this.newQueryToolStripMenuItem.Text = "New &Query";
-            this.newQueryToolStripMenuItem.Click += new System.EventHandler(this.newQueryToolStripMenuItem_Click_1);
+            this.newQueryToolStripMenuItem.Click += new System.EventHandler(this.newQueryToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -709,13 +709,13 @@ namespace DataBuilder {
             this.saveConfigurationToolStripMenuItem.Text = "&Save Configuration";
             this.saveConfigurationToolStripMenuItem.Click += new System.EventHandler(this.saveConfigurationToolStripMenuItem_Click);
             // 
-            // saveQueryToolStripMenuItem1
+            // saveQueryToolStripMenuItem
             // 
-            this.saveQueryToolStripMenuItem1.Enabled = false;
-            this.saveQueryToolStripMenuItem1.Name = "saveQueryToolStripMenuItem1";
-            this.saveQueryToolStripMenuItem1.Size = new System.Drawing.Size(228, 22);
-            this.saveQueryToolStripMenuItem1.Text = "Save Query";
-            this.saveQueryToolStripMenuItem1.Click += new System.EventHandler(this.saveQueryToolStripMenuItem1_Click);
+            this.saveQueryToolStripMenuItem.Enabled = false;
+            this.saveQueryToolStripMenuItem.Name = "saveQueryToolStripMenuItem";
+            this.saveQueryToolStripMenuItem.Size = new System.Drawing.Size(228, 22);
+            this.saveQueryToolStripMenuItem.Text = "Save Query";
+            this.saveQueryToolStripMenuItem.Click += new System.EventHandler(this.saveQueryToolStripMenuItem_Click);
             // 
             // saveConfigurationAsToolStripMenuItem
             // 
@@ -944,9 +944,9 @@ namespace DataBuilder {
             // 
             this.viewToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
                         this.createNewVIewToolStripMenuItem,
-                        this.toolStripMenuItem1,
-                        this.deleteNewViewToolStripMenuItem,
-                        this.toolStripMenuItem2,
+                        this.toolStripSeparator6,
+                        this.dropViewToolStripMenuItem,
+                        this.toolStripSeparator7,
                         this.alterViewToolStripMenuItem});
             this.viewToolStripMenuItem.Name = "viewToolStripMenuItem";
             this.viewToolStripMenuItem.Size = new System.Drawing.Size(41, 20);
@@ -962,25 +962,25 @@ namespace DataBuilder {
             this.createNewVIewToolStripMenuItem.Text = "Create New View";
             this.createNewVIewToolStripMenuItem.Click += new System.EventHandler(this.CreateViewForm);
             // 
-            // toolStripMenuItem1
+            // toolStripSeparator6
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(164, 6);
+            this.toolStripSeparator6.Name = "toolStripSeparator6";
+            this.toolStripSeparator6.Size = new System.Drawing.Size(164, 6);
             // 
-            // deleteNewViewToolStripMenuItem
+            // dropViewToolStripMenuItem
             // 
-            this.deleteNewViewToolStripMenuItem.Enabled = false;
-            this.deleteNewViewToolStripMenuItem.Image = global::DataBuilder.Properties.Resources.drop_view_bmp;
-            this.deleteNewViewToolStripMenuItem.ImageTransparentColor = System.Drawing.Color.White;
-            this.deleteNewViewToolStripMenuItem.Name = "deleteNewViewToolStripMenuItem";
-            this.deleteNewViewToolStripMenuItem.Size = new System.Drawing.Size(167, 22);
-            this.deleteNewViewToolStripMenuItem.Text = "Drop View";
-            this.deleteNewViewToolStripMenuItem.Click += new System.EventHandler(this.DropView);
+            this.dropViewToolStripMenuItem.Enabled = false;
+            this.dropViewToolStripMenuItem.Image = global::DataBuilder.Properties.Resources.drop_view_bmp;
+            this.dropViewToolStripMenuItem.ImageTransparentColor = System.Drawing.Color.White;
+            this.dropViewToolStripMenuItem.Name = "dropViewToolStripMenuItem";
+            this.dropViewToolStripMenuItem.Size = new System.Drawing.Size(167, 22);
+            this.dropViewToolStripMenuItem.Text = "Drop View";
+            this.dropViewToolStripMenuItem.Click += new System.EventHandler(this.DropView);
             // 
-            // toolStripMenuItem2
+            // toolStripSeparator7
             // 
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(164, 6);
+            this.toolStripSeparator7.Name = "toolStripSeparator7";
+            this.toolStripSeparator7.Size = new System.Drawing.Size(164, 6);
             // 
             // alterViewToolStripMenuItem
             // 
@@ -1093,7 +1093,7 @@ namespace DataBuilder {
             this.toolStripMain.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
             this.toolStripMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
                         this.toolStripSeparator15,
-                        this.toolStripButton1,
+                        this.toolStripNewDatabase,
                         this.toolStripSeparator1,
                         this.toolStripSplitButtonOpen,
                         this.toolStripSeparator2,
@@ -1133,16 +1133,16 @@ namespace DataBuilder {
             this.toolStripSeparator15.Name = "toolStripSeparator15";
             this.toolStripSeparator15.Size = new System.Drawing.Size(6, 25);
             // 
-            // toolStripButton1
+            // toolStripNewDatabase
             // 
-            this.toolStripButton1.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolStripButton1.Image = ((System.Drawing.Image)(resources.GetObject("toolStripButton1.Image")));
-            this.toolStripButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButton1.Name = "toolStripButton1";
-            this.toolStripButton1.Size = new System.Drawing.Size(23, 22);
-            this.toolStripButton1.Text = "toolStripButton1";
-            this.toolStripButton1.ToolTipText = "New Database";
-            this.toolStripButton1.Click += new System.EventHandler(this.toolStripButton1_Click);
+            this.toolStripNewDatabase.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.toolStripNewDatabase.Image = ((System.Drawing.Image)(resources.GetObject("toolStripNewDatabase.Image")));
+            this.toolStripNewDatabase.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.toolStripNewDatabase.Name = "toolStripNewDatabase";
+            this.toolStripNewDatabase.Size = new System.Drawing.Size(23, 22);
+            this.toolStripNewDatabase.Text = "toolStripButton1";
+            this.toolStripNewDatabase.ToolTipText = "New Database";
+            this.toolStripNewDatabase.Click += new System.EventHandler(this.toolStripNewDatabase_Click);
             // 
             // toolStripSeparator1
             // 
@@ -1174,7 +1174,7 @@ namespace DataBuilder {
             this.toolStripClose.Size = new System.Drawing.Size(23, 22);
             this.toolStripClose.Text = "toolStripButton3";
             this.toolStripClose.ToolTipText = "Close Database";
-            this.toolStripClose.Click += new System.EventHandler(this.toolStripButton3_Click);
+            this.toolStripClose.Click += new System.EventHandler(this.toolStripClose_Click);
             // 
             // toolStripSeparator14
             // 
@@ -1191,7 +1191,7 @@ namespace DataBuilder {
             this.toolStripSave.Name = "toolStripSave";
             this.toolStripSave.Size = new System.Drawing.Size(23, 22);
             this.toolStripSave.Text = "Save Configuration";
-            this.toolStripSave.Click += new System.EventHandler(this.toolStripButton4_Click);
+            this.toolStripSave.Click += new System.EventHandler(this.toolStripSave_Click);
             // 
             // toolStripSeparator16
             // 
@@ -1396,7 +1396,7 @@ namespace DataBuilder {
             this.contextMenuColProp.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
                         this.setIdentityToolStripMenuItem,
                         this.setDefaultValueToolStripMenuItem,
-                        this.DropIdentToolStripMenuItem2,
+                        this.dropIdentityToolStripMenuItem,
                         this.dropDefaultValueToolStripMenuItem});
             this.contextMenuColProp.Name = "contextMenuColProp";
             this.contextMenuColProp.Size = new System.Drawing.Size(176, 92);
@@ -1415,12 +1415,12 @@ namespace DataBuilder {
             this.setDefaultValueToolStripMenuItem.Text = "Set Default Value";
             this.setDefaultValueToolStripMenuItem.Click += new System.EventHandler(this.setDefaultValueToolStripMenuItem_Click);
             // 
-            // DropIdentToolStripMenuItem2
+            // dropIdentityToolStripMenuItem
             // 
-            this.DropIdentToolStripMenuItem2.Name = "DropIdentToolStripMenuItem2";
-            this.DropIdentToolStripMenuItem2.Size = new System.Drawing.Size(175, 22);
-            this.DropIdentToolStripMenuItem2.Text = "Drop Identity";
-            this.DropIdentToolStripMenuItem2.Click += new System.EventHandler(this.DropIdentToolStripMenuItem2_Click);
+            this.dropIdentityToolStripMenuItem.Name = "dropIdentityToolStripMenuItem";
+            this.dropIdentityToolStripMenuItem.Size = new System.Drawing.Size(175, 22);
+            this.dropIdentityToolStripMenuItem.Text = "Drop Identity";
+            this.dropIdentityToolStripMenuItem.Click += new System.EventHandler(this.dropIdentityToolStripMenuItem_Click);
             // 
             // dropDefaultValueToolStripMenuItem
             // 

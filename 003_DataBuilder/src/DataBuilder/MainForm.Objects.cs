@@ -109,7 +109,7 @@ namespace DataBuilder
             DropFK();
         }
 
-        private void toolStripMenuItem8_Click(object sender, EventArgs e)
+        private void cmCreateIdx_Click(object sender, EventArgs e)
         {
             CreateIndex();
         }
@@ -119,7 +119,7 @@ namespace DataBuilder
             DropIndex();
         }
 
-        private void toolStripMenuItem11_Click(object sender, EventArgs e)
+        private void cmCreateConstr_Click(object sender, EventArgs e)
         {
             CreateConstraint();
         }
@@ -157,7 +157,7 @@ namespace DataBuilder
             }
         }
 
-        private void DropIdentToolStripMenuItem2_Click(object sender, EventArgs e)
+        private void dropIdentityToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (currentTableSchema != null && mainTreeView.SelectedNode != null)
             {

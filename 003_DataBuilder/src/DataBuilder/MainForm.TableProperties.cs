@@ -856,7 +856,7 @@ namespace DataBuilder
                 if (identity != null)
                 {
                     // if column is identity then enable data droping from the column
-                    this.DropIdentToolStripMenuItem2.Enabled = true;
+                    this.dropIdentityToolStripMenuItem.Enabled = true;
                     this.setDefaultValueToolStripMenuItem.Enabled = false;
 
                     // add identity seed value
@@ -871,7 +871,7 @@ namespace DataBuilder
                 }
                 else
                 {
-                    this.DropIdentToolStripMenuItem2.Enabled = false;
+                    this.dropIdentityToolStripMenuItem.Enabled = false;
                     this.setDefaultValueToolStripMenuItem.Enabled = true;
                 }
 

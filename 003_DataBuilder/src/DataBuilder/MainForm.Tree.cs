@@ -137,7 +137,7 @@ namespace DataBuilder
 				createNewIndexToolStripMenuItem, DelIndexToolStripMenuItem, toolStripMngIndexButton, toolStripDelIndex,
 				CreateConstraintsToolStripMenuItem, deleteConstraintToolStripMenuItem, toolStripMngConstraintsButton,
 				toolStripDelConstraint, createFKMenuItem, deleteFKToolStripMenuItem, toolStripMngFKButton, toolStripDelFK,
-				deleteNewViewToolStripMenuItem, alterViewToolStripMenuItem, toolStripButtonDropView,
+				dropViewToolStripMenuItem, alterViewToolStripMenuItem, toolStripButtonDropView,
 				dropAssemblyToolStripMenuItem, toolStripButtonDropAss, registerNewProcedureToolStripMenuItem,
 				toolStripButtonCreateCLR, dropProcedureToolStripMenuItem, toolStripButtonDropCLR };
 			foreach (ToolStripItem item in contextMenuStripMain.Items)
@@ -193,7 +193,7 @@ namespace DataBuilder
 					show = new ToolStripItem[] { cmCreateView };
 					break;
 				case KeyView:
-					show = new ToolStripItem[] { cmCreateView, cmAlterView, cmDropView, deleteNewViewToolStripMenuItem,
+					show = new ToolStripItem[] { cmCreateView, cmAlterView, cmDropView, dropViewToolStripMenuItem,
 						alterViewToolStripMenuItem, toolStripButtonDropView };
 					break;
 				case KeyAssms:
@@ -396,7 +396,7 @@ namespace DataBuilder
 
 		#region Queries
 
-		private void newQueryToolStripMenuItem_Click_1(object sender, EventArgs e)
+		private void newQueryToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			ShowSQLNode();
 			sqlForm.CleatQueryWnd();
@@ -416,7 +416,7 @@ namespace DataBuilder
 			}
 		}
 
-		private void saveQueryToolStripMenuItem1_Click(object sender, EventArgs e)
+		private void saveQueryToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			using (SaveFileDialog dlg = new SaveFileDialog())
 			{

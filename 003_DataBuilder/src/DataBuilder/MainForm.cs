@@ -93,7 +93,7 @@ namespace DataBuilder
 		private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
 		private System.Windows.Forms.ToolStrip toolStripMain;
 		private System.Windows.Forms.ToolTip toolTip1;
-		private System.Windows.Forms.ToolStripButton toolStripButton1;
+		private System.Windows.Forms.ToolStripButton toolStripNewDatabase;
 		private System.Windows.Forms.ToolStripButton toolStripClose;
 		private System.Windows.Forms.ToolStripButton toolStripSave;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
@@ -164,14 +164,14 @@ namespace DataBuilder
 		private System.Windows.Forms.ContextMenuStrip contextMenuColProp;
 		private System.Windows.Forms.ToolStripMenuItem setIdentityToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem setDefaultValueToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem DropIdentToolStripMenuItem2;
+		private System.Windows.Forms.ToolStripMenuItem dropIdentityToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem dropDefaultValueToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem viewToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem createNewVIewToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem deleteNewViewToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem dropViewToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem alterViewToolStripMenuItem;
-		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
-		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
+		private System.Windows.Forms.ToolStripSeparator toolStripSeparator6;
+		private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
 		private System.Windows.Forms.ToolStripMenuItem WndtoolStripMenuItem;
 		private System.Windows.Forms.ToolStripButton toolStripButtonNewView;
 		private System.Windows.Forms.ToolStripButton toolStripButtonDropView;
@@ -208,7 +208,7 @@ namespace DataBuilder
 		private System.Windows.Forms.ToolStripMenuItem newQueryToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
 		private System.Windows.Forms.ToolStripMenuItem loadQueryToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem saveQueryToolStripMenuItem1;
+		private System.Windows.Forms.ToolStripMenuItem saveQueryToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
 
