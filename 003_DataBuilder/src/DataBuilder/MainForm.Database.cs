@@ -181,13 +181,13 @@ namespace DataBuilder
 		/// </summary>
 		private void ClearDatabase(bool savePassword)
 		{
-			string s = password;
+			string pwd = password;
 			string query = dbConfig.SqlQuery;
 			List<DataBaseConfiguration.TableEntry> tables = dbConfig.Tables;
 			this.ClearDatabase();
 			if (savePassword)
 			{
-				password = s;
+				password = pwd;
 				dbConfig.SqlQuery = query;
 				dbConfig.Tables = tables;
 			}
