@@ -831,7 +831,7 @@ public class TableObjectsManagerForm : Form
     /// <summary>
     /// The modify button click.
     /// </summary>
-    private void button3_Click(object sender, EventArgs e)
+    private void buttonMod_Click(object sender, EventArgs e)
     {
         this.Modify();
     }
@@ -861,7 +861,7 @@ public class TableObjectsManagerForm : Form
     /// <summary>
     /// The add button click.
     /// </summary>
-    private void button1_Click(object sender, EventArgs e)
+    private void buttonAdd_Click(object sender, EventArgs e)
     {
         this.Add();
     }
@@ -869,10 +869,10 @@ public class TableObjectsManagerForm : Form
     /// <summary>
     /// The drop button click.
     /// </summary>
-    private void button2_Click(object sender, EventArgs e)
+    private void buttonDel_Click(object sender, EventArgs e)
     {
-        // The cast selects the private overload. Null tells it to use the selected row.
-        this.Delete((string)null);
+        // Null tells Delete to use the selected row.
+        this.Delete(null);
     }
 
     /// <summary>
@@ -944,7 +944,7 @@ public class TableObjectsManagerForm : Form
         this.buttonMod.Text = "Modify Constraint";
         this.buttonMod.TextAlign = ContentAlignment.MiddleLeft;
         this.buttonMod.UseVisualStyleBackColor = true;
-        this.buttonMod.Click += this.button3_Click;
+        this.buttonMod.Click += this.buttonMod_Click;
 
         // buttonDel
         this.buttonDel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
@@ -959,7 +959,7 @@ public class TableObjectsManagerForm : Form
         this.buttonDel.Text = "Drop Constraint";
         this.buttonDel.TextAlign = ContentAlignment.MiddleLeft;
         this.buttonDel.UseVisualStyleBackColor = true;
-        this.buttonDel.Click += this.button2_Click;
+        this.buttonDel.Click += this.buttonDel_Click;
 
         // buttonAdd
         this.buttonAdd.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
@@ -973,7 +973,7 @@ public class TableObjectsManagerForm : Form
         this.buttonAdd.Text = "Add Constraint";
         this.buttonAdd.TextAlign = ContentAlignment.MiddleLeft;
         this.buttonAdd.UseVisualStyleBackColor = true;
-        this.buttonAdd.Click += this.button1_Click;
+        this.buttonAdd.Click += this.buttonAdd_Click;
 
         // TableObjectsManagerForm
         this.AutoScaleDimensions = new SizeF(6F, 13F);
