@@ -231,12 +231,12 @@ namespace VistaDBReader
 		private ForeignKeyStructure GetFKStructure(IVistaDBRelationshipInformation fkInfo, string pTblColumns)
 		{
 			return new ForeignKeyStructure(fkInfo.Name, fkInfo.PrimaryTable, fkInfo.ForeignTable, 
-				pTblColumns, fkInfo.ForeignKey, ((IVistaDBDatabaseObject)fkInfo).Description,
+				pTblColumns, fkInfo.ForeignKey, fkInfo.Description,
 				(int)fkInfo.UpdateIntegrity, (int)fkInfo.DeleteIntegrity);
 		}
 		private ConstraintStructure GetConstrintStructure(IVistaDBConstraintInformation constrInfo)
 		{
-			return new ConstraintStructure(constrInfo.Name, constrInfo.Expression, ((IVistaDBDatabaseObject)constrInfo).Description, constrInfo.AffectsUpdate, constrInfo.AffectsDelete, constrInfo.AffectsInsertion);
+			return new ConstraintStructure(constrInfo.Name, constrInfo.Expression, constrInfo.Description, constrInfo.AffectsUpdate, constrInfo.AffectsDelete, constrInfo.AffectsInsertion);
 		}
 		/// <summary>
 		/// Builds key text such as "[A] DESC,[B]". Each entry is "[name] ", plus "DESC" when

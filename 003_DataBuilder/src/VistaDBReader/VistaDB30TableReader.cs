@@ -58,9 +58,7 @@ namespace VistaDBReader
 			{
 				if(!tblStructure.Columns[i].Checked)
 					continue;
-				IVistaDBValue val = tbl.Get(i);
-				object objVal = val.Value;
-				res[cnt++] = objVal;
+				res[cnt++] = tbl.Get(i).Value;
 			}
 			tbl.Next();
 			if(tbl.EndOfTable)
