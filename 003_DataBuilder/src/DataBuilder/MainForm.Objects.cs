@@ -825,7 +825,7 @@ namespace DataBuilder
                     case TypeOfInfo.Column:
                         mIx = imageListDBIcons.Images[0];
                         fm = new ColumnEditForm(this, 
-                            currentTableSchema, alter ? (string)mainTreeView.SelectedNode.Text : null);
+                            currentTableSchema, alter ? mainTreeView.SelectedNode.Text : null);
                         break;
                 }
             
