@@ -802,18 +802,18 @@ namespace DataBuilder
                     autoOpenConfigFile = false;
                 
                 // Get last paths
-                object pathArray = Microsoft.Win32.Registry.GetValue(regPath, MaxPathesCountKey, null);
+                object maxPathsCountValue = Microsoft.Win32.Registry.GetValue(regPath, MaxPathesCountKey, null);
                 // With no saved path count or path list, loading stops with an exception, and the
                 // defaults replace any values already read above.
-                if (pathArray == null)
+                if (maxPathsCountValue == null)
                     throw new Exception("Can't load pathsCount from register!");
-                maxPathsCount = Convert.ToInt32(pathArray);
-                object pathesCount = Microsoft.Win32.Registry.GetValue(regPath, LastPathesKey, null);
-                if (pathesCount == null)
+                maxPathsCount = Convert.ToInt32(maxPathsCountValue);
+                object lastPathsValue = Microsoft.Win32.Registry.GetValue(regPath, LastPathesKey, null);
+                if (lastPathsValue == null)
                     throw new Exception("Can't load last paths from register!");
                 // The last-paths value is expected as a multi-string registry value; any other
                 // stored type fails the cast and also falls back to the defaults.
-                foreach (object val in (string[])pathesCount)
+                foreach (object val in (string[])lastPathsValue)
                     lastPaths.Add(val.ToString());
                 ShowDBPaths();
             }
