@@ -40,11 +40,9 @@ namespace DataBuilder
                 return false;
             }
 
-            string tblName = tableName;
-
             // Nothing is dropped if the user answers No or no database is open. The database check
             // comes after the prompt, so the question is still shown.
-            if (MessageBox.Show("Drop table " + tblName + "?",
+            if (MessageBox.Show("Drop table " + tableName + "?",
                                 "Deleting table",
                                 System.Windows.Forms.MessageBoxButtons.YesNo,
                                 System.Windows.Forms.MessageBoxIcon.Question)
