@@ -254,7 +254,7 @@ namespace DataBuilder
 				MessageBox.Show("Enter the table name and its columns", "DataBuilder", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
-			IVistaDBTableSchema schema = mainForm.ConvertToTableSchema(columns, alter ? originalName : name, PrimaryKeyExpression());
+			IVistaDBTableSchema schema = mainForm.ConvertToTblStructure(columns, alter ? originalName : name, PrimaryKeyExpression());
 			if (schema == null)
 				return;
 			bool done = alter ? mainForm.AlterTable(schema, name) : mainForm.CreateTable(schema, name);

@@ -1085,7 +1085,7 @@ namespace DataBuilder
         /// column or wrong type is caught below and returns null after a message box. A DBNull
         /// Encoding becomes code page 0, and empty caption and description strings become null.
         /// </summary>
-        private IVistaDBTableSchema ConvertToTblStructure(DataTable tbl, string tblName, string pkExpression)
+        internal IVistaDBTableSchema ConvertToTblStructure(DataTable tbl, string tblName, string pkExpression)
         {
             try
             {

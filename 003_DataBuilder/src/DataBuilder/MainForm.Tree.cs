@@ -384,14 +384,6 @@ namespace DataBuilder
 			}
 		}
 
-		/// <summary>
-		/// Turns the grid of a table editor into a schema; see ConvertToTblStructure.
-		/// </summary>
-		internal IVistaDBTableSchema ConvertToTableSchema(DataTable tbl, string tblName, string pkExpression)
-		{
-			return ConvertToTblStructure(tbl, tblName, pkExpression);
-		}
-
 		#endregion
 
 		#region Queries
