@@ -8,7 +8,7 @@ using DataBuilder;
 namespace Tests
 {
 	/// <summary>
-	/// 003's main window, driven as a user drives it: menu items clicked, tree nodes selected, and
+	/// DataBuilder's main window, driven as a user drives it: menu items clicked, tree nodes selected, and
 	/// the dialogs that come up answered.
 	/// </summary>
 	class Builder : IDisposable

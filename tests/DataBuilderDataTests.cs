@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>003's data window, SQL window and script generation.</summary>
+	/// <summary>DataBuilder's data window, SQL window and script generation.</summary>
 	[Collection("Windows")]
 	public class DataBuilderDataTests : ShopDatabase
 	{

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>003's database dialogs, options and configuration, run from the main window.</summary>
+	/// <summary>DataBuilder's database dialogs, options and configuration, run from the main window.</summary>
 	[Collection("Windows")]
 	public class DataBuilderDialogTests : ShopDatabase
 	{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>003's table, column, index, constraint, foreign key, view, assembly and procedure editors.</summary>
+	/// <summary>DataBuilder's table, column, index, constraint, foreign key, view, assembly and procedure editors.</summary>
 	[Collection("Windows")]
 	public class DataBuilderEditorTests : ShopDatabase
 	{

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>A database with tables, an index, a constraint, a foreign key, a view and an assembly, for 003's tests.</summary>
+	/// <summary>A database with tables, an index, a constraint, a foreign key, a view and an assembly, for DataBuilder's tests.</summary>
 	public abstract class ShopDatabase : IDisposable
 	{
 		protected readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "builder" + Guid.NewGuid().ToString("N"))).FullName;
@@ -64,7 +64,7 @@ namespace Tests
 		}
 	}
 
-	/// <summary>003's main window: its start, tree, panels, access modes and settings.</summary>
+	/// <summary>DataBuilder's main window: its start, tree, panels, access modes and settings.</summary>
 	[Collection("Windows")]
 	public class DataBuilderTests : ShopDatabase
 	{
